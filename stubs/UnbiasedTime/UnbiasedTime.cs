@@ -1,12 +1,24 @@
-// Stand-in for the UnbiasedTime plug-in: the device's local clock, with no correction for changed device time.
+// Stand-in for the UnbiasedTime plug-in: the device clock of the headless host, which runs with the player loop.
 using System;
+using UnityEngine;
 
 /// <summary>
-/// Singleton clock. Now() answers the device's local time.
+/// Singleton clock. The headless player doesn't sleep, so the device clock is the local time when the
+/// player (or a test) started, plus the player loop's time, plus the time the host moved it on (time spent away).
 /// </summary>
 public class UnbiasedTime
 {
     static UnbiasedTime instance = null;
+
+    /// <summary>The device's local time when the player loop's clock was at zero.</summary>
+    public static DateTime StartTime = DateTime.Now;
+    /// <summary>Time the device clock moved on beside the player loop, as while the app was away.</summary>
+    public static TimeSpan Away = TimeSpan.Zero;
+
+    static UnbiasedTime()
+    {
+        PlayerLoop.AddSystem(null, () => { StartTime = DateTime.Now; Away = TimeSpan.Zero; });
+    }
 
     public static UnbiasedTime Instance
     {
@@ -22,6 +34,6 @@ public class UnbiasedTime
 
     public DateTime Now()
     {
-        return DateTime.Now;
+        return StartTime + Away + TimeSpan.FromSeconds(Time.unscaledTime);
     }
 }
