@@ -1,4 +1,5 @@
-// Starts the game headless: registers the scenes, then runs the player loop for the given seconds (default 10).
+// Starts the game headless: registers the scenes, loads the first scene, then runs the player loop for the
+// given seconds (default 20: the start screen into the main scene's start-up) and prints the log.
 using System.Globalization;
 using UnityEngine;
 
@@ -6,8 +7,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
-        Scenes.Register();
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 20f;
+        Scenes.Start();
         PlayerLoop.Run(seconds);
         return PlayerLoop.Exceptions.Count == 0 ? 0 : 1;
     }

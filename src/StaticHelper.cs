@@ -617,4 +617,20 @@ public static class StaticHelper
         return new DateTimeOffset(_time).ToUnixTimeMilliseconds();
     }
     #endregion
+
+    #region Listeners
+    //---------------------------
+    /// <summary>
+    /// Tells GameStartUpManager's resource listeners the coin and gem totals (after a full
+    /// reload).
+    /// </summary>
+    public static void CallUpdateResourceListeners()
+    {
+        GameStartUpManager manager = GameStartUpManager.GetInstance();
+        if (manager == null) return;
+
+        manager.UpdateResourceListeners(ResourceType.Coins, GetUserProfile().getUserCoins());
+        manager.UpdateResourceListeners(ResourceType.Gems, GetUserProfile().getUserDiamond());
+    }
+    #endregion
 }

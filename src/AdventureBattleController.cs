@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the battle room of the adventure world and sets the camera background colour of each
+/// world area.
+/// </summary>
+public class AdventureBattleController : MonoBehaviour
+{
+    static AdventureBattleController x = null;
+
+    [Header("Layer")]
+    public Transform tranContent = null;
+
+    [Header("Setting")]
+    // Background colour presets: 1 main world, 2 adventure world, 3 battle room.
+    public Color[] bgColors = null;
+
+    void Awake()
+    {
+        x = this;
+    }
+
+    public static AdventureBattleController Instance()
+    {
+        return x;
+    }
+    //---------------------------
+    public void Show(bool _show)
+    {
+        tranContent.gameObject.SetActive(_show);
+    }
+
+    /// <summary>
+    /// Sets the main camera's background to preset _index of bgColors; an index outside the
+    /// presets changes nothing.
+    /// </summary>
+    public void SetBGColor(int _index)
+    {
+        if (bgColors == null || _index < 0 || _index >= bgColors.Length) return;
+
+        Camera cam = Camera.main;
+        if (cam != null)
+        {
+            cam.backgroundColor = bgColors[_index];
+        }
+    }
+}

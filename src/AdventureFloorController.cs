@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the floors of the adventure world and shows or hides them.
+/// </summary>
+public class AdventureFloorController : MonoBehaviour
+{
+    static AdventureFloorController x = null;
+
+    [Header("Layer")]
+    public Transform tranContent = null;
+    public Transform tranFloorLayer = null;
+
+    void Awake()
+    {
+        x = this;
+    }
+
+    public static AdventureFloorController Instance()
+    {
+        return x;
+    }
+    //---------------------------
+    /// <summary>
+    /// Shows or hides the adventure world. The second argument is passed without a stated
+    /// meaning; it changes nothing.
+    /// </summary>
+    public void Show(bool _show, bool _flag)
+    {
+        tranContent.gameObject.SetActive(_show);
+    }
+
+    /// <summary>
+    /// Number of adventure floors (the children of the floor layer).
+    /// </summary>
+    public int GetLayerValue()
+    {
+        if (tranFloorLayer == null) return 0;
+
+        return tranFloorLayer.childCount;
+    }
+}

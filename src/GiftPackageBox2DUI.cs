@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+/// <summary>
+/// Gift package panel: one box per gift package, of which one shows at a time.
+/// </summary>
+public class GiftPackageBox2DUI : MonoBehaviour
+{
+    [Header("GiftPackageBox")]
+    public Transform tranSelf = null;
+    public List<Transform> tranPackageBoxs = null;
+    public Button btnClose = null;
+
+    [Header("State")]
+    public int showedIndex = -1;
+
+    //---------------------------
+    public void ButtonClick(Button _btn)
+    {
+        if (_btn == btnClose)
+        {
+            SoundController.Instance().PlayButtonSound();
+            Hold();
+        }
+    }
+
+    //---------------------------
+    /// <summary>
+    /// Offers the first gift package.
+    /// </summary>
+    public void CallShowFirstGiftPackageBox()
+    {
+        Show(0);
+    }
+
+    public void Show(int _index)
+    {
+        showedIndex = _index;
+        for (int i = 0; i < tranPackageBoxs.Count; i++)
+        {
+            tranPackageBoxs[i].gameObject.SetActive(i == _index);
+        }
+        tranSelf.gameObject.SetActive(true);
+    }
+
+    public void Hold()
+    {
+        showedIndex = -1;
+        tranSelf.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,275 @@
+using System;
+using System.IO;
+using AssemblyCSharp;
+using DataLoader;
+using DataObject;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Issue 3: the profile and data rules, and the rows that show them (J6, J23, UIColor).</summary>
+public class DataTests : EngineTest
+{
+    static MainFont Font(Transform parent)
+    {
+        var font = GameObject.CreateUI("txt").AddComponent<MainFont>();
+        font.transform.SetParent(parent, false);
+        return font;
+    }
+    static T Child<T>(Transform parent) where T : Component
+    {
+        var c = GameObject.CreateUI(typeof(T).Name).AddComponent<T>();
+        c.transform.SetParent(parent, false);
+        return c;
+    }
+
+    [Fact]
+    public void CoinPackButtonShowsCountAndPriceThenSlidesIn()
+    {
+        BuyCoinButtonObj btn = null;
+        Build(() =>
+        {
+            btn = GameObject.CreateUI("coin").AddComponent<BuyCoinButtonObj>();
+            btn.tranChild = Child<RectTransform>(btn.transform);
+            btn.imgIcon = Child<Image>(btn.transform);
+            btn.txtCount = Font(btn.transform);
+            btn.txtDollar = Font(btn.transform);
+        });
+        btn.Init(3, ResourceType.Gems, 1500, "0.99");
+        Assert.Equal("+1,500", btn.txtCount.GetText());
+        Assert.Equal(GameText.getInstance().GetOther(2) + "0.99", btn.txtDollar.GetText());
+        Assert.NotNull(btn.imgIcon.sprite);
+        Assert.Equal(ResourceType.Gems, btn.GetResourceType());
+
+        btn.PlayAnim(0.1f);
+        Assert.Equal(-20f, btn.tranChild.anchoredPosition3D.x);
+        RunTo(0.16f);
+        Assert.InRange(btn.tranChild.anchoredPosition3D.x, -19.9f, -0.1f);
+        RunTo(0.3f);
+        Assert.Equal(0f, btn.tranChild.anchoredPosition3D.x);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void TechnologyRowsLockByLevelOrResourceAndRankRowSlidesIn()
+    {
+        TechnologyBuildingRowObj row = null;
+        TechnologyLevelRowObj level = null;
+        RankBoxObj rank = null;
+        Build(() =>
+        {
+            row = GameObject.CreateUI("tech").AddComponent<TechnologyBuildingRowObj>();
+            row.imgBuilding = Child<Image>(row.transform);
+            row.tranBG = Child<RectTransform>(row.transform);
+            row.tranLock = Child<RectTransform>(row.transform);
+            row.imgLockResType = Child<Image>(row.transform);
+            row.txtName = Font(row.transform);
+            row.txtLockResCount = Font(row.transform);
+            row.txtXCount = Font(row.transform);
+            level = GameObject.CreateUI("level").AddComponent<TechnologyLevelRowObj>();
+            level.txtLevel = Font(level.transform);
+            rank = GameObject.CreateUI("rank").AddComponent<RankBoxObj>();
+            rank.tranChild = Child<RectTransform>(rank.transform);
+            rank.imgIcon = Child<Image>(rank.transform);
+            rank.imgBG = Child<Image>(rank.transform);
+            rank.txtRank = Font(rank.transform);
+            rank.txtName = Font(rank.transform);
+            rank.txtLevel = Font(rank.transform);
+            rank.txtScore = Font(rank.transform);
+        });
+        Color grey = new Color(0.5f, 0.5f, 0.5f, 1);
+
+        // Level not reached, no build resource: locked with no cost shown.
+        row.Init((int)Building.BuildingType.House, false, 3);
+        Assert.True(row.tranLock.gameObject.activeSelf);
+        Assert.False(row.imgLockResType.gameObject.activeSelf);
+        Assert.Equal(grey, row.imgBuilding.color);
+        Assert.Equal(GameText.getInstance().GetBuilding(1), row.txtName.GetText());
+
+        // The Warehouse needs 50 Wood that the player lacks: the cost shows.
+        row.Init((int)Building.BuildingType.Warehouse, true, 3);
+        Assert.True(row.imgLockResType.gameObject.activeSelf);
+        Assert.Equal("x50", row.txtLockResCount.GetText());
+        Assert.Equal(grey, row.imgBuilding.color);
+
+        // Level reached and no build resource: unlocked with its count.
+        row.Init((int)Building.BuildingType.House, true, 3);
+        Assert.False(row.tranLock.gameObject.activeSelf);
+        Assert.True(row.txtXCount.gameObject.activeSelf);
+        Assert.Equal("x3", row.txtXCount.GetText());
+        Assert.Equal(Color.white, row.imgBuilding.color);
+
+        level.Init(4);
+        Assert.Equal(GameText.getInstance().GetOther(3) + " 4", level.txtLevel.GetText());
+
+        rank.Init(1, "2>uid9>7>123.5>a bitch island with a long name");
+        Assert.Equal(2, rank.rankId);
+        Assert.Equal("uid9", rank.uid);
+        Assert.Equal("a ***** island ...", rank.txtName.GetText());
+        Assert.True(rank.imgIcon.gameObject.activeSelf);
+        Assert.Equal(new Color(200f / 255, 200f / 255, 200f / 255, 1), rank.imgBG.color);
+        Assert.Equal(100f, rank.tranChild.localPosition.x);
+        RunTo(0.5f);
+        Assert.InRange(rank.tranChild.localPosition.x, 1f, 99f);
+        RunTo(1.2f);
+        Assert.Equal(Vector3.zero, rank.tranChild.localPosition);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ColoursFollowResourceAndFloorBoxType()
+    {
+        Assert.Equal(new Color(53f / 255, 180f / 255, 106f / 255), UIColor.GetResTypeColor((int)ResourceType.Coins));
+        Assert.Equal(Color.white, UIColor.GetResTypeColor((int)ResourceType.SporeRes + 1));
+        Assert.Equal(UIBuildingBoxColor.ColorBGBox[1], UIBuildingBoxColor.GetBuildingBoxBGColor(Building.BuildingType.House));
+        Assert.Equal(UIBuildingBoxColor.ColorBGBox[3], UIBuildingBoxColor.GetBuildingBoxBGColor(Building.BuildingType.Farm));
+        Assert.Equal(UIBuildingBoxColor.ColorBGBox[6], UIBuildingBoxColor.GetBuildingBoxBGColor(Building.BuildingType.Market));
+    }
+
+    [Fact]
+    public void SpendingFailsWhenShortAndChangesNothing()
+    {
+        UserProfile p = StaticHelper.GetUserProfile();
+        Assert.Equal(500, p.getUserCoins());
+        Assert.False(StaticHelper.UserProfileValue_UseCoin(600));
+        Assert.True(StaticHelper.UserProfileValue_UseCoin(200));
+        Assert.Equal(300, p.getUserCoins());
+        Assert.False(StaticHelper.addUserProfileValue_Gem(-25));
+        Assert.True(StaticHelper.addUserProfileValue_Gem(-20));
+        Assert.Equal(0, p.getUserDiamond());
+        Assert.False(StaticHelper.UseResourceType(-1, 0));
+        Assert.False(StaticHelper.IsRescoureTypeCountMoreThat(-1, 1));
+        Assert.True(StaticHelper.UseResourceType(6000, 5));
+        Assert.False(StaticHelper.UseResourceType(6000, 1));
+        Assert.Equal(0, (double)StaticHelper.GetUserItem(Item.ItemType._FOOD_MEAT_0));
+    }
+
+    [Fact]
+    public void ResourceNumbersDecodeByRange()
+    {
+        Assert.Equal((int)ResourceType.Action, StaticHelper.GetResourceType(30001));
+        Assert.Equal((int)ResourceType.Item, StaticHelper.GetResourceType(6003));
+        Assert.Equal((int)ResourceType.Building, StaticHelper.GetResourceType(2002));
+        Assert.Equal((int)ResourceType.Coins, StaticHelper.GetResourceType(1));
+        Assert.Equal(11, StaticHelper.GetResourceType_ItemID(6011));
+        Assert.Equal(5, StaticHelper.GetResourceType_BuildingID(2005));
+        Assert.Equal(14002, StaticHelper.GetResourceType_ActionID(44002));
+        Assert.Equal(2, StaticHelper.GetBuildingIDWithMissionActionID(44002, MissionListController.MissionActionType.FinishBuildingWork));
+        Assert.Equal(2002, StaticHelper.GetBuildingIDWithMissionActionID(44002, MissionListController.MissionActionType.FinishBuildingWork, true));
+        Assert.Equal(GameText.getInstance().GetBuilding(2), StaticHelper.GetResTypeName(2002));
+        Assert.Equal(GameText.getInstance().GetItem(3), StaticHelper.GetResTypeName(6003));
+        Assert.Equal(5, StaticHelper.GetResourceTypeCount(6000));
+    }
+
+    [Fact]
+    public void MissionProgressFinishesAndShowsTheNext()
+    {
+        Assert.False(StaticHelper.GetMission(6).getDisplay());
+        StaticHelper.UpdateMission(1, 0, 2);
+        Assert.False(StaticHelper.CheckMissionFinish(1));
+        StaticHelper.UpdateMission(1, 0, 1);
+        Assert.True(StaticHelper.CheckMissionFinish(1));
+        StaticHelper.FinishMission(1);
+        Assert.True(StaticHelper.GetMission(1).getFinish());
+        Assert.True(StaticHelper.GetMission(6).getDisplay());
+        // Building counts are live: two Farms are asked, one is owned.
+        Assert.False(StaticHelper.CheckMissionFinish(3));
+    }
+
+    [Fact]
+    public void IslandAndBuildingLevelUpOnExperience()
+    {
+        Assert.False(StaticHelper.addUserProfileValue_IslandExp(60));
+        Assert.True(StaticHelper.addUserProfileValue_IslandExp(50));
+        Assert.Equal(2, StaticHelper.GetIslandLevel());
+        Assert.Equal(10, StaticHelper.GetResourceTypeCount((int)ResourceType.IslandExp));
+
+        Assert.True(StaticHelper.addUserProfileValue_BuildingExp(2, 250));
+        Assert.Equal(2, (int)StaticHelper.GetFloorBox(2).getLevel());
+        Assert.False(StaticHelper.addUserProfileValue_BuildingExp(2, 40));
+        Assert.Equal(2, (int)StaticHelper.GetFloorBox(2).getLevel());
+        Assert.False(StaticHelper.addUserProfileValue_BuildingExp(5, 500));   // no building there
+    }
+
+    [Fact]
+    public void MonkeyTimerFormatsAndCountsAcrossMinuteAndDay()
+    {
+        Assert.Equal(20240201000030, MonkeyTimer.NextTimeYMDHMSLong(60, 20240131235930));
+        Assert.Equal(60, MonkeyTimer.GetSubTotoralSec_YYMMDDHHMMSS(20240201000030, 20240131235930));
+        Assert.Equal(1, MonkeyTimer.GetSubTotoralSec_YYMMDDHHMMSS(20240101120100, 20240101120059));
+        Assert.Equal("1d 02:03:04", MonkeyTimer.TimeFormatYYMMDDHHMMSS_Exact(93784, true));
+        Assert.Equal("00:00:59", MonkeyTimer.TimeFormatYYMMDDHHMMSS_Exact(59, true));
+        Assert.Equal("00:00:00", MonkeyTimer.TimeFormatYYMMDDHHMMSS_Exact(-5, true));
+
+        UnbiasedTime.StartTime = new DateTime(2024, 1, 31, 23, 59, 30);
+        Assert.Equal(20240131235930, MonkeyTimer.GetTimeYMDHMSLong());
+        Assert.Equal(7, MonkeyTimer.SubTimeYMD(20240124));
+        PlayerLoop.Run(31f);
+        Assert.Equal(1, MonkeyTimer.SubTimeYMDHms(20240201000000));
+        Assert.Equal(29, MonkeyTimer.SubTimeYMDHmsInvert(20240201000030));
+        Assert.Equal("00:00:29", MonkeyTimer.TimeFormatYYMMDDHHMMSS_TryParseExact(20240201000030, true));
+        Assert.Equal(8, MonkeyTimer.SubTimeYMD(20240124));
+    }
+
+    [Fact]
+    public void ProfileSavedThenLoadedKeepsItsValuesAndFallsBackToTheBackup()
+    {
+        StaticHelper.UserProfileValue_UseCoin(123);
+        StaticHelper.addUserProfileValue_Item(11, 4);
+        StaticHelper.SaveFloorBox_Floor(5, Floor.FloorType.Floor3);
+        StaticHelper.UpdateMission(5, 1, 1);
+        StaticHelper.GetUserProfile().getUserSettingMap()[1000].setCount(9);
+        StaticHelper.SaveUserProfile_Locally(true);
+        StaticHelper.SaveUserProfile_Locally_For_BackUp();
+
+        File.Delete(Path.Combine(Application.persistentDataPath, UserProfileLoader.MAIN_FILE_NAME));
+        UserProfile loaded = UserProfileLoader.Load();
+        Assert.Equal(377, loaded.getUserCoins());
+        Assert.Equal(7, loaded.userItem["11"].count);
+        Assert.Equal((int)Floor.FloorType.Floor3, loaded.getUserFloorBox()[5].floorID);
+        Assert.Equal(1, loaded.getUserMission()[5].progress[1]);
+        Assert.Equal(9, (long)loaded.getUserSettingMap()[1000].getCount());
+    }
+
+    [Fact]
+    public void CheckerRejectsMalformedTablesAndRecovers()
+    {
+        var checker = new GameObject("checker").AddComponent<GameData_Checker>();
+        Assert.True(checker.LoadAllStaticClassData(false));
+        string kept = GameData_Building.BuildingList;
+        try
+        {
+            GameData_Building.BuildingList = kept + "|12,1,2";
+            Assert.False(checker.LoadAllStaticClassData(false));
+            GameData_Building.BuildingList = kept.Replace("0,9,1,0", "0,x,1,0");
+            Assert.False(checker.LoadAllStaticClassData(false));
+        }
+        finally { GameData_Building.BuildingList = kept; }
+        Assert.True(checker.LoadAllStaticClassData(false));
+    }
+
+    [Fact]
+    public void SellListDataReadsFourAndElevenFieldRecords()
+    {
+        var floor = new SellListData();
+        Assert.True(floor.Init(0, "3,1,500,1"));
+        Assert.Equal(Floor.FloorType.Floor3, floor.GetFloorType());
+        Assert.Equal(ResourceType.Coins, floor.resType);
+        Assert.Equal(500, (int)floor.count);
+        Assert.True((bool)floor.onSell);
+
+        var building = new SellListData();
+        building.Init(1, "2,1,150,6011,2,-1,0,-1,0,1,7");
+        Assert.Equal(Building.BuildingType.Farm, building.GetBuildingType());
+        Assert.Equal(6011, (int)building.resType2);
+        Assert.Equal(2, (int)building.count2);
+        Assert.Equal(-1, (int)building.resType3);
+        Assert.Equal(7, (int)building.sortID);
+
+        var wrong = new SellListData();
+        Assert.True(wrong.Init(2, "1,2,3"));
+        Assert.Equal(ResourceType.NULL, wrong.resType);
+        Assert.False((bool)wrong.onSell);
+        Assert.Contains(Log, l => l.Contains("Wrong Format With SellListData") && l.Contains("(2) 1,2,3"));
+    }
+}
