@@ -53,6 +53,8 @@ public static class Scenes
         Camera camera = BuildCamera();
         BuildControllers();
         BuildWorld(camera);
+        BuildBackground(camera);
+        BuildBattleGround();
 
         GameObject canvas = GameObject.CreateUI("Canvas");
         CanvasScaler scaler = canvas.AddComponent<CanvasScaler>();
@@ -61,6 +63,7 @@ public static class Scenes
         BuildMainGame2DUI(canvas.transform, scaler);
         BuildAdventure2DUI(canvas.transform);
         BuildTutorial(canvas.transform);
+        BuildTestMessage(canvas.transform, camera.GetComponent<CameraMove>());
     }
 
     static Camera BuildCamera()
@@ -146,6 +149,82 @@ public static class Scenes
         Actor3DAnimation anim = go.AddComponent<Actor3DAnimation>();
         anim.anim = go.AddComponent<Animation>();
         go.AddComponent<ActorObject>().anim3D = anim;
+        return PlayerLoop.MakePrefab(go);
+    }
+
+    //---------------------------------------------------------------- battle ground
+    /// <summary>The army (ArmyBG), the battle sounds and the battle ground: 20 land slots, the figure and
+    /// tile prefabs, the army and enemy areas, the pulse effects and the smoke, star and throw effects.</summary>
+    static void BuildBattleGround()
+    {
+        GameObject root = new GameObject("BattleGround");
+        root.AddComponent<ArmyBG>();
+        SoundForBattle sound = root.AddComponent<SoundForBattle>();
+        sound.BattleInWin_AS = Child("BattleInWin", root.transform).gameObject.AddComponent<AudioSource>();
+        sound.March_AS = Child("March", root.transform).gameObject.AddComponent<AudioSource>();
+
+        BattleGroundScript ground = root.AddComponent<BattleGroundScript>();
+        Transform movable = Child("Movable", root.transform);
+        ground.Movable = movable.gameObject;
+        ground.diceThrower = Child("DiceThrower", movable).gameObject.AddComponent<DiceThrower>();
+        ground.DiceAudio = new[] { ground.diceThrower.gameObject.AddComponent<AudioSource>() };
+        ground.Land = Child("Land", movable);
+        ground.Land.gameObject.AddComponent<BattleFloorScript>().FloorImage = ground.Land.gameObject.AddComponent<SpriteChooser>();
+        ground.TheLand = new GameObject[20];
+        for (int i = 0; i < ground.TheLand.Length; i++)
+        {
+            ground.TheLand[i] = Child("Land_" + i, ground.Land).gameObject;
+            ground.TheLand[i].transform.localPosition = new Vector3(i % 5 - 2f, 2f - i / 5, 0f);
+        }
+        GameObject tile = new GameObject("FloorBoxP");
+        FloorBoxP floorBoxP = tile.AddComponent<FloorBoxP>();
+        floorBoxP.floorRenderer = tile.AddComponent<SpriteRenderer>();
+        floorBoxP.buildingRenderer = Child("Building", tile.transform).gameObject.AddComponent<SpriteRenderer>();
+        ground.FloorBox_pf = PlayerLoop.MakePrefab(tile);
+
+        GameObject[] men = { BattleModel("Man_0"), BattleModel("Man_1") };
+        GameObject[] enemies = { BattleModel("Enemy_0"), BattleModel("Enemy_1"), BattleModel("Enemy_2") };
+        ground.Army = Child("Army", movable);
+        ground.BattleMan_pf = BattleManPrefab("BattleMan", men, enemies, Area("ArmyArea", movable, -3f), Area("EnemyArea", movable, 3f));
+        ground.TheMoMo = new[] { Child("MoMo_0", movable).gameObject.AddComponent<MoMoMoMo>(), Child("MoMo_1", movable).gameObject.AddComponent<MoMoMoMo>() };
+
+        SmokeStarFlyer flyer = Child("SmokeStarFlyer", movable).gameObject.AddComponent<SmokeStarFlyer>();
+        flyer.Smoke_pf = Child("Smoke", flyer.transform).gameObject;
+        flyer.Smoke_pf.AddComponent<SpriteRenderer>();
+        flyer.Star_pf = Child("Star", flyer.transform).gameObject;
+        flyer.Star_pf.AddComponent<SpriteRenderer>();
+        flyer.DieSpwan = Area("DieSpwan", flyer.transform, 0f);
+        // The thrown figure is picked with PickEnemy, so the army throw lists the army models there.
+        flyer.Throw_army = BattleManPrefab("Throw_army", men, men, null, null);
+        flyer.Throw_enemy = BattleManPrefab("Throw_enemy", men, enemies, null, null);
+        ground.smokeStarFlyer = flyer;
+    }
+
+    /// <summary>A diamond-shaped area 4 wide and 2 high, centred at (x, x/2).</summary>
+    static PolygonCollider2D Area(string _name, Transform _parent, float _x)
+    {
+        PolygonCollider2D area = Child(_name, _parent).gameObject.AddComponent<PolygonCollider2D>();
+        area.transform.localPosition = new Vector3(_x, _x / 2f, 0f);
+        area.points = new[] { new Vector2(-2f, 0f), new Vector2(0f, -1f), new Vector2(2f, 0f), new Vector2(0f, 1f) };
+        return area;
+    }
+
+    static GameObject BattleManPrefab(string _name, GameObject[] _men, GameObject[] _enemies, PolygonCollider2D _armyArea, PolygonCollider2D _enemyArea)
+    {
+        BattleManScript man = new GameObject(_name).AddComponent<BattleManScript>();
+        man.TheMan = _men;
+        man.TheEnemy = _enemies;
+        man.PolyColl_army = _armyArea;
+        man.PolyColl_enemy = _enemyArea;
+        return PlayerLoop.MakePrefab(man.gameObject);
+    }
+
+    /// <summary>A soldier or monster model with its animations.</summary>
+    static GameObject BattleModel(string _name)
+    {
+        GameObject go = new GameObject(_name);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Actor3DAnimation>().anim = go.AddComponent<Animation>();
         return PlayerLoop.MakePrefab(go);
     }
 
@@ -507,14 +586,15 @@ public static class Scenes
 
     static void BuildDeleteBuildingBox(Transform _parent)
     {
-        Transform self = Node("DeleteBuildingBox", _parent, false);
+        // Show toggles only the child, so the holder stays active and the child (with its background) starts hidden.
+        Transform self = Node("DeleteBuildingBox", _parent);
         DeleteBuildingBox box = self.gameObject.AddComponent<DeleteBuildingBox>();
         box.tranSelf = self;
-        box.tranChild = (RectTransform)Node("Child", self);
+        box.tranChild = (RectTransform)Node("Child", self, false);
         box.canvasGroup = box.tranChild.gameObject.AddComponent<CanvasGroup>();
         box.imgBuilding = Img("Building", box.tranChild);
         box.txtTitle = Font("Title", box.tranChild);
-        box.btnBG = Btn("BG", self);
+        box.btnBG = Btn("BG", box.tranChild);
         box.btnClose = Btn("Close", box.tranChild);
         box.tranButtonBar = Node("ButtonBar", box.tranChild);
         box.imgCoin = Img("Coin", box.tranButtonBar);
@@ -682,6 +762,71 @@ public static class Scenes
         {
             tutorial.stepObjects[i] = Node("Step_" + i, tutorial.tranTutorial, false).gameObject;
         }
+    }
+
+    //---------------------------------------------------------------- day-time background
+    /// <summary>The background behind the world: its camera, the hour settings (morning, noon, two of
+    /// night), the parallax layers with the sky, sea, hill, cloud and sun renderers, and the art of each time.</summary>
+    static void BuildBackground(Camera _camera)
+    {
+        Transform self = Child("BGController", null);
+        BGController bg = self.gameObject.AddComponent<BGController>();
+        bg.camera = _camera;
+        bg.gameBG = Part<SpriteRenderer>("GameBG", self);
+        bg.bgCamera = Part<Camera>("BGCamera", self);
+        bg.bgSettings = new List<BGSetting> {
+            new BGSetting { timeState = BGSetting.Time.Morning, timeHead = 5, timeTail = 10, bgColor = new Color(0.6f, 0.85f, 1f, 1f) },
+            new BGSetting { timeState = BGSetting.Time.Noon, timeHead = 11, timeTail = 16, bgColor = new Color(0.45f, 0.75f, 1f, 1f) },
+            new BGSetting { timeState = BGSetting.Time.Night, timeHead = 17, timeTail = 23, bgColor = new Color(0.15f, 0.15f, 0.35f, 1f) },
+            new BGSetting { timeState = BGSetting.Time.Night, timeHead = 0, timeTail = 4, bgColor = new Color(0.1f, 0.1f, 0.25f, 1f) },
+        };
+        bg.tranWBGSea = Child("Sea", self);
+        bg.tranWBGFloor = Child("Floor", self);
+        bg.tranWBGHill = Child("Hill", self);
+        bg.tranWBGHill2 = Child("Hill2", self);
+        bg.tranWBGCloud = Child("Cloud", self);
+        bg.skyBGRenderer = Part<MeshRenderer>("Sky", self);
+        bg.skyBGRenderer2 = Part<MeshRenderer>("Sky2", self);
+        bg.seaBGRenderer = Part<MeshRenderer>("Sea", bg.tranWBGSea);
+        bg.seaBGRenderer2 = Part<MeshRenderer>("Sea2", bg.tranWBGSea);
+        bg.hillRenderer = Part<SpriteRenderer>("Hill", bg.tranWBGHill);
+        bg.hillRenderer2 = Part<SpriteRenderer>("Hill", bg.tranWBGHill2);
+        bg.hillRenderer3 = Part<SpriteRenderer>("Hill", bg.tranWBGFloor);
+        bg.cloudRenderer = new List<SpriteRenderer> { Part<SpriteRenderer>("Cloud_0", bg.tranWBGCloud), Part<SpriteRenderer>("Cloud_1", bg.tranWBGCloud) };
+        bg.cloudRenderer2 = new List<SpriteRenderer> { Part<SpriteRenderer>("Cloud2", bg.tranWBGCloud) };
+        bg.cloudRenderer3 = new List<SpriteRenderer> { Part<SpriteRenderer>("Cloud3", bg.tranWBGCloud) };
+        bg.sunRenderer = Part<SpriteRenderer>("Sun", self);
+        bg.sunRenderer2 = Part<SpriteRenderer>("Sun2", self);
+
+        // textures: sky, sky 2, sea 2, sea; sprites: hill, cloud, cloud 3, cloud 2, sun, sun 2
+        string[] textures = { "Sky", "Sky2", "Sea2", "Sea" };
+        string[] sprites = { "Hill", "Cloud", "Cloud3", "Cloud2", "Sun", "Sun2" };
+        bg.morningTextures = BGArt<Texture>("Morning", textures);
+        bg.noonTextures = BGArt<Texture>("Noon", textures);
+        bg.nightTextures = BGArt<Texture>("Night", textures);
+        bg.morningSprites = BGArt<Sprite>("Morning", sprites);
+        bg.noonSprites = BGArt<Sprite>("Noon", sprites);
+        bg.nightSprites = BGArt<Sprite>("Night", sprites);
+    }
+
+    static T Part<T>(string _name, Transform _parent) where T : Component
+    {
+        return Child(_name, _parent).gameObject.AddComponent<T>();
+    }
+
+    static List<T> BGArt<T>(string _time, string[] _names) where T : UnityEngine.Object
+    {
+        return new List<string>(_names).ConvertAll(n => Resources.Load<T>("BG/" + _time + "_" + n));
+    }
+
+    //---------------------------------------------------------------- debug log overlay
+    static void BuildTestMessage(Transform _canvas, CameraMove _cameraMove)
+    {
+        Transform self = Node("TestMessage", _canvas);
+        TestMessage2DUI test = self.gameObject.AddComponent<TestMessage2DUI>();
+        test.tranSelf = Node("Panel", self, false);
+        test.txtMsg = Font("Msg", test.tranSelf);
+        test.cameraMove = _cameraMove;
     }
 
     //---------------------------------------------------------------- shared rows

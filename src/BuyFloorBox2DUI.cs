@@ -100,8 +100,8 @@ public class SellListData
 }
 
 /// <summary>
-/// Shop panel listing floors on sale. selectedBoxID indexes both sellDatas and floorBoxObjs, so the
-/// two lists must stay in the same order.
+/// Shop panel listing floors on sale. selectedBoxID is the chosen tile's box ID, which is its offer's
+/// index in sellDatas; floorBoxObjs holds only the tiles that passed the type filter.
 /// </summary>
 public class BuyFloorBox2DUI : MonoBehaviour {
 
@@ -155,8 +155,6 @@ public class BuyFloorBox2DUI : MonoBehaviour {
 		MainGame2DUI.Instance ().HoldMainBuildingBox ();
 		MainGame2DUI.Instance ().GetShopBar ().ShowShopButton (false);
 
-		// Indexes sellDatas by the box ID, which matches only when the boxes were built without a
-		// type filter.
 		FloorController.Instance ().HoldALLSameFloorInFloorBox (sellDatas [(int)selectedBoxID].GetFloorType (), true);
 	}
 
@@ -258,7 +256,7 @@ public class BuyFloorBox2DUI : MonoBehaviour {
 
 	public void ShowConfirmBox()
 	{
-		ShowConfirmBox (floorBoxObjs [selectedBoxID]);
+		ShowConfirmBox (floorBoxObjs.Find (_box => _box.GetBoxID () == (int)selectedBoxID));
 	}
 
 	/// <summary>

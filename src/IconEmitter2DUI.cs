@@ -235,9 +235,9 @@ public class IconEmitter2DUI : MonoBehaviour
             if(countPunch==false){
                 // Each icon shows an equal share of the total, e.g. val 100 over 4 icons shows
                 // x25.
-                obj.GetComponentInChildren<UnityEngine.UI.Text>().text = string.Format("x{0}", FormatUtils.FormatPickCoin((double)val / (int)numberOfObj));
+                obj.GetComponentInChildren<UnityEngine.UI.Text>(true).text = string.Format("x{0}", FormatUtils.FormatPickCoin((double)val / (int)numberOfObj));
             }else{
-				obj.GetComponentInChildren<SelfCountingLabel_Text>().AssignValueFromZero((double)val / (int)numberOfObj,true,true);
+				obj.GetComponentInChildren<SelfCountingLabel_Text>(true).AssignValueFromZero((double)val / (int)numberOfObj,true,true);
             }
             obj.GetComponent<SpriteChooser>().ChangeSprite(IconLoader.GetResourceTypeIcon(_resType));	
             // Parks the icon far off screen before activation so it is not seen at a stale spot

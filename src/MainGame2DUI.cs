@@ -413,10 +413,12 @@ public class MainGame2DUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Floating "+count" icon of a gained resource at the floor box.
+    /// Floating "+count" icon of a gained resource at the floor box; an unused slot (-1) shows none.
     /// </summary>
     public void AddItemObjInScreen(FloorBox _floorBox, int _resType, int _count, bool _moveUp)
     {
+        if (_resType == -1) return;
+
         SubObjItem item = CreateScreenObj(subObjItem, _floorBox);
         item.Init(_resType, _count, _moveUp ? SubObjItem.ActionType.MoveUp : SubObjItem.ActionType.MoveDown);
         item.txtCount.text = string.Format("+{0}", _count);

@@ -56,8 +56,8 @@ public class WorkerBoxObj : MonoBehaviour
         long _nowTime = MonkeyTimer.GetTimeYMDHMSLong();
         // Start is 1 s before now and the end 10 to 19 s after the start (the int Random.Range
         // excludes its upper bound), so progress begins just above zero.
-        workStartTime = _nowTime - UnityEngine.Random.Range(1, 2);
-        workEndTime = workStartTime + UnityEngine.Random.Range(10, 20);
+        workStartTime = MonkeyTimer.NextTimeYMDHMSLong(-UnityEngine.Random.Range(1, 2), _nowTime);
+        workEndTime = MonkeyTimer.NextTimeYMDHMSLong(UnityEngine.Random.Range(10, 20), workStartTime);
 
         ienumWorkTimer = IEnumWorkTimer();
         StartCoroutine(ienumWorkTimer);
@@ -75,7 +75,7 @@ public class WorkerBoxObj : MonoBehaviour
 
             // Progress is 1 minus remaining over total. Example: start 100, end 115, now 106 gives
             // 1 - 9/15 = 0.4.
-            float IPercent = 1.0f - ((float)(workEndTime - lNowTime) / (float)(workEndTime - workStartTime));
+            float IPercent = 1.0f - ((float)MonkeyTimer.GetSubTotoralSec_YYMMDDHHMMSS(workEndTime, lNowTime) / (float)MonkeyTimer.GetSubTotoralSec_YYMMDDHHMMSS(workEndTime, workStartTime));
 
             imgTimer.fillAmount = IPercent;
             txtTimer.text = string.Format("Time : {0}", MonkeyTimer.TimeFormatYYMMDDHHMMSS_TryParseExact(workEndTime, lNowTime, true));

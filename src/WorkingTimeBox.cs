@@ -356,7 +356,7 @@ public class WorkingTimeBox : MonoBehaviour
                 txtStart.SetText(GameText.getInstance().GetButton(15));
 
                 resVal.gameObject.SetActive(true);
-                resVal.InitCount(GameData_WorkData.SPEED_UP_RES_TYPE,GameData_WorkData.GetSpeedUpDimaondCount( MonkeyTimer.SubTimeYMDHmsInvert(workEndTime) ));
+                resVal.InitCount(GameData_WorkData.SPEED_UP_RES_TYPE,GameData_WorkData.GetSpeedUpDimaondCount( MonkeyTimer.SubTimeYMDHmsInvert(userFloor.getEndWorkTime()) ));
                 workerVal.gameObject.SetActive(false);
 
                 //Set Text...
