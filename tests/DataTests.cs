@@ -51,6 +51,34 @@ public class DataTests : EngineTest
     }
 
     [Fact]
+    public void FloorTileShowsPriceAndTheNewBadgeForTenDays()
+    {
+        BuyFloorBoxObj tile = null;
+        Build(() =>
+        {
+            tile = GameObject.CreateUI("floor").AddComponent<BuyFloorBoxObj>();
+            tile.imgFloor = Child<Image>(tile.transform);
+            tile.imgCoin = Child<Image>(tile.transform);
+            tile.imgNew = Child<Image>(tile.transform);
+            tile.txtCount = Font(tile.transform);
+        });
+        UnbiasedTime.StartTime = new DateTime(2018, 1, 11);
+        var offer = new SellListData();
+        offer.Init(4, "3,2,1500,1");
+        tile.Init(offer);
+        Assert.Equal(4, tile.GetBoxID());
+        Assert.Equal("x1,500", tile.txtCount.GetText());
+        Assert.NotNull(tile.imgFloor.sprite);
+        Assert.True(tile.imgNew.gameObject.activeSelf);                 // created 2018-01-01, 10 days ago
+        UnbiasedTime.StartTime = new DateTime(2018, 1, 12);
+        tile.Init(5, Floor.FloorType.Floor3, ResourceType.Coins, 20);
+        Assert.False(tile.imgNew.gameObject.activeSelf);
+        tile.Init(6, Floor.FloorType.FloorNULL, ResourceType.Coins, 150);   // the random offer leaves the badge as it was
+        Assert.False(tile.imgNew.gameObject.activeSelf);
+        Assert.Equal("x150", tile.txtCount.GetText());
+    }
+
+    [Fact]
     public void TechnologyRowsLockByLevelOrResourceAndRankRowSlidesIn()
     {
         TechnologyBuildingRowObj row = null;
