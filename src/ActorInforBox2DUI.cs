@@ -71,7 +71,7 @@ public class ActorInforBox2DUI : MonoBehaviour
     /// Lists one BuyCoinButtonObj per store pack of the resource type; each slides in after the
     /// one before it.
     /// </summary>
-    public void ShowSellList(ResourceType _resType, bool _show)
+    void ShowSellList(ResourceType _resType, bool _show)
     {
         if (_show == false)
         {

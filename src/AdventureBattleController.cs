@@ -31,17 +31,10 @@ public class AdventureBattleController : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets the main camera's background to preset _index of bgColors; an index outside the
-    /// presets changes nothing.
+    /// Sets the main camera's background to preset _index of bgColors.
     /// </summary>
     public void SetBGColor(int _index)
     {
-        if (bgColors == null || _index < 0 || _index >= bgColors.Length) return;
-
-        Camera cam = Camera.main;
-        if (cam != null)
-        {
-            cam.backgroundColor = bgColors[_index];
-        }
+        Camera.main.backgroundColor = bgColors[_index];
     }
 }

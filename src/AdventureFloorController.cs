@@ -35,8 +35,6 @@ public class AdventureFloorController : MonoBehaviour
     /// </summary>
     public int GetLayerValue()
     {
-        if (tranFloorLayer == null) return 0;
-
         return tranFloorLayer.childCount;
     }
 }

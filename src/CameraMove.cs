@@ -90,7 +90,7 @@ public class CameraMove : MonoBehaviour
     }
     //---------------------------
     /// <summary>
-    /// Keeps the camera's position, size and lock so RestoreCameraALLState can put them back.
+    /// Keeps the camera's position, size and lock in the save fields.
     /// </summary>
     public void SaveCameraALLState()
     {
@@ -101,20 +101,6 @@ public class CameraMove : MonoBehaviour
         saveLockCameraMove = lockCameraMove;
     }
 
-    /// <summary>
-    /// Puts back the state kept by SaveCameraALLState; without a kept state nothing changes.
-    /// </summary>
-    public void RestoreCameraALLState()
-    {
-        if (hasSaveState == false) return;
-
-        Camera cam = GetCamera();
-        LeanTween.cancel(cam.gameObject);
-        cam.transform.position = savePosition;
-        cam.orthographicSize = saveOrthographicSize;
-        lockCameraMove = saveLockCameraMove;
-        hasSaveState = false;
-    }
     //---------------------------
     /// <summary>
     /// Moves the camera onto the floor box over _moveTime seconds. The flag is passed without a

@@ -363,7 +363,7 @@ public class FloorBox : MonoBehaviour
         }
 
         // Actors whose building was sold while they worked leave once they are free.
-        if (released && ActorController.Instance() != null)
+        if (released)
         {
             ActorController.Instance().UpdateActorCount();
         }

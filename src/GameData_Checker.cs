@@ -160,12 +160,6 @@ public class GameData_Checker : MonoBehaviour
             return values[_index];
         }
 
-        public bool HasRecord(int _id)
-        {
-            Refresh();
-            return records.ContainsKey(_id);
-        }
-
         /// <summary>
         /// Record ids in table order.
         /// </summary>

@@ -16,16 +16,6 @@ public class GiftPackageBox2DUI : MonoBehaviour
     public int showedIndex = -1;
 
     //---------------------------
-    public void ButtonClick(Button _btn)
-    {
-        if (_btn == btnClose)
-        {
-            SoundController.Instance().PlayButtonSound();
-            Hold();
-        }
-    }
-
-    //---------------------------
     /// <summary>
     /// Offers the first gift package.
     /// </summary>
@@ -42,11 +32,5 @@ public class GiftPackageBox2DUI : MonoBehaviour
             tranPackageBoxs[i].gameObject.SetActive(i == _index);
         }
         tranSelf.gameObject.SetActive(true);
-    }
-
-    public void Hold()
-    {
-        showedIndex = -1;
-        tranSelf.gameObject.SetActive(false);
     }
 }

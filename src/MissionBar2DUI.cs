@@ -75,19 +75,6 @@ public class MissionBar2DUI : MonoBehaviour
 
     //---------------------------
     /// <summary>
-    /// Taps on a mission box clear its new badge and open the mission list.
-    /// </summary>
-    public void ClickMissionBox(MissionBoxObj _box)
-    {
-        SoundController.Instance().PlayButtonSound();
-        GameManager.Instance().SetSelectedButton(_box.GetMainButton());
-
-        _box.Clicked();
-        MainGame2DUI.Instance().ShowMissionListBox();
-    }
-
-    //---------------------------
-    /// <summary>
     /// Shows the finished mission in the pop-up for popUpTime seconds.
     /// </summary>
     public void ShowPopUpMissionBox(int _missionID)

@@ -627,8 +627,6 @@ public static class StaticHelper
     public static void CallUpdateResourceListeners()
     {
         GameStartUpManager manager = GameStartUpManager.GetInstance();
-        if (manager == null) return;
-
         manager.UpdateResourceListeners(ResourceType.Coins, GetUserProfile().getUserCoins());
         manager.UpdateResourceListeners(ResourceType.Gems, GetUserProfile().getUserDiamond());
     }

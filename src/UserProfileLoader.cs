@@ -52,7 +52,7 @@ namespace DataLoader
         /// A profile with the start values of GameData_Default and every mission of
         /// GameData_MissionListData. Its creation time stays 0 until the game stamps it.
         /// </summary>
-        public static UserProfile CreateNewProfile()
+        static UserProfile CreateNewProfile()
         {
             UserProfile profile = new UserProfile();
 
