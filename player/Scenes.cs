@@ -489,7 +489,6 @@ public static class Scenes
         box.tranSelf = self;
         box.tranPackageBoxs = new List<Transform>();
         for (int i = 0; i < 3; i++) box.tranPackageBoxs.Add(Node("Package_" + i, self, false));
-        box.btnClose = Btn("Close", self);
         return box;
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
@@ -10,7 +9,6 @@ public class GiftPackageBox2DUI : MonoBehaviour
     [Header("GiftPackageBox")]
     public Transform tranSelf = null;
     public List<Transform> tranPackageBoxs = null;
-    public Button btnClose = null;
 
     [Header("State")]
     public int showedIndex = -1;
@@ -24,7 +22,7 @@ public class GiftPackageBox2DUI : MonoBehaviour
         Show(0);
     }
 
-    public void Show(int _index)
+    void Show(int _index)
     {
         showedIndex = _index;
         for (int i = 0; i < tranPackageBoxs.Count; i++)
