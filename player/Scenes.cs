@@ -274,7 +274,6 @@ public static class Scenes
     {
         Transform self = Node("ShopBar", _parent);
         ShopBar2DUI bar = self.gameObject.AddComponent<ShopBar2DUI>();
-        bar.tranSelf = self;
         bar.btnShop = Btn("Shop", self);
         bar.tranNewMark = Node("NewMark", bar.btnShop.transform, false);
         return bar;
@@ -284,7 +283,6 @@ public static class Scenes
     {
         Transform self = Node("MissionBar", _parent);
         MissionBar2DUI bar = self.gameObject.AddComponent<MissionBar2DUI>();
-        bar.tranSelf = self;
         bar.tranContent = Node("Content", self);
         bar.missionBoxObj = PlayerLoop.MakePrefab(MissionBox("MissionBoxObj", null).gameObject);
         bar.tranPopUp = Node("PopUp", self, false);

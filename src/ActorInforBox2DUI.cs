@@ -113,12 +113,9 @@ public class ActorInforBox2DUI : MonoBehaviour
 
     void CleanSellList()
     {
-        if (sellButtons != null)
+        for (int i = 0; i < sellButtons.Count; i++)
         {
-            for (int i = 0; i < sellButtons.Count; i++)
-            {
-                if (sellButtons[i] != null) Destroy(sellButtons[i].gameObject);
-            }
+            Destroy(sellButtons[i].gameObject);
         }
         sellButtons = new List<BuyCoinButtonObj>();
     }

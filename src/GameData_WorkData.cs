@@ -42,7 +42,6 @@ public static class GameData_WorkData
         if (_secondsLeft <= 0) return 0;
 
         long secondsPerDiamond = workTable.GetValue((int)WorkDataEnum.SpeedUpSecondsPerDiamond, 0);
-        if (secondsPerDiamond <= 0) secondsPerDiamond = 1;
 
         return (int)((_secondsLeft + secondsPerDiamond - 1) / secondsPerDiamond);
     }

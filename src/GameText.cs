@@ -2,8 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Text tables of the game, by id. "[NEWLINE]" in a text marks a line break
-/// (GetStringNewLineFormat); texts with {0}/{1} are format strings for their callers. A missing id
-/// reads as "[table id]".
+/// (GetStringNewLineFormat); texts with {0}/{1} are format strings for their callers.
 /// </summary>
 public class GameText
 {
@@ -171,37 +170,37 @@ public class GameText
     //---------------------------
     public string GetMessage(int _id)
     {
-        return GetText(messageTable, "Message", _id);
+        return messageTable[_id];
     }
     //---------------------------
     public string GetOther(int _id)
     {
-        return GetText(otherTable, "Other", _id);
+        return otherTable[_id];
     }
     //---------------------------
     public string GetButton(int _id)
     {
-        return GetText(buttonTable, "Button", _id);
+        return buttonTable[_id];
     }
     //---------------------------
     public string GetBuilding(int _id)
     {
-        return GetText(buildingTable, "Building", _id);
+        return buildingTable[_id];
     }
     //---------------------------
     public string GetResType(int _id)
     {
-        return GetText(resTypeTable, "ResType", _id);
+        return resTypeTable[_id];
     }
     //---------------------------
     public string GetItem(int _id)
     {
-        return GetText(itemTable, "Item", _id);
+        return itemTable[_id];
     }
     //---------------------------
     public string GetAction(int _id)
     {
-        return GetText(actionTable, "Action", _id);
+        return actionTable[_id];
     }
     //---------------------------
     /// <summary>
@@ -209,17 +208,6 @@ public class GameText
     /// </summary>
     public string GetStringNewLineFormat(string _msg)
     {
-        if (_msg == null) return string.Empty;
         return _msg.Replace("[NEWLINE]", "\r\n");
-    }
-    //---------------------------
-    string GetText(Dictionary<int, string> _table, string _tableName, int _id)
-    {
-        string text;
-        if (_table.TryGetValue(_id, out text))
-        {
-            return text;
-        }
-        return string.Format("[{0} {1}]", _tableName, _id);
     }
 }

@@ -24,7 +24,6 @@ public class MainBuildingBox2DUI : MonoBehaviour
 
     [Header("State")]
     public FloorBox selectedFloorBox = null;
-    public int targetBuildingID = -1;
 
     //---------------------------
     public void Init()
@@ -59,7 +58,6 @@ public class MainBuildingBox2DUI : MonoBehaviour
     /// </summary>
     void CreateBuildingBoxListObj(int _buildingID)
     {
-        targetBuildingID = _buildingID;
         scrollRect.horizontalNormalizedPosition = 0f;
         CleanBuildingBoxList();
 
@@ -84,12 +82,9 @@ public class MainBuildingBox2DUI : MonoBehaviour
 
     void CleanBuildingBoxList()
     {
-        if (buildingBoxObjs != null)
+        for (int i = 0; i < buildingBoxObjs.Count; i++)
         {
-            for (int i = 0; i < buildingBoxObjs.Count; i++)
-            {
-                if (buildingBoxObjs[i] != null) Destroy(buildingBoxObjs[i].gameObject);
-            }
+            Destroy(buildingBoxObjs[i].gameObject);
         }
         buildingBoxObjs = new List<BuyBuildingBoxObj>();
     }

@@ -447,40 +447,34 @@ public class MainGame2DUI : MonoBehaviour
     #region Emitter
     //---------------------------
     /// <summary>
-    /// Flies icons of the resource from _from to its counter (or _target) and credits the value,
-    /// through the emitter that matches the resource type.
+    /// Flies icons of the resource from _from to its counter and credits the value, through the
+    /// emitter that matches the resource type. The target and the flag are passed without a stated
+    /// meaning; they change nothing.
     /// </summary>
-    public void PlayResourceTypeEmitter(int _resType, double _value, Transform _from, GameObject _target, bool _countPunch)
+    public void PlayResourceTypeEmitter(int _resType, double _value, Transform _from, GameObject _target, bool _flag)
     {
         int count = Mathf.Max(1, Mathf.Min((int)_value, maxEmitIcon));
-
-        // A given target takes the icons of any resource type.
-        if (_target != null)
-        {
-            iconEmitter.Edmit_Item(_from.gameObject, _value, count, _target, _resType, countPunch: _countPunch);
-            return;
-        }
 
         switch ((ResourceType)StaticHelper.GetResourceType(_resType))
         {
             case ResourceType.Coins:
-                iconEmitter.Edmit_Coin(_from.gameObject, _value, count, countPunch: _countPunch);
+                iconEmitter.Edmit_Coin(_from.gameObject, _value, count);
                 break;
             case ResourceType.Gems:
-                iconEmitter.Edmit_Diamond(_from.gameObject, _value, count, countPunch: _countPunch);
+                iconEmitter.Edmit_Diamond(_from.gameObject, _value, count);
                 break;
             case ResourceType.Star:
             case ResourceType.IslandExp:
-                iconEmitter.Edmit_Star(_from.gameObject, _value, count, countPunch: _countPunch);
+                iconEmitter.Edmit_Star(_from.gameObject, _value, count);
                 break;
             case ResourceType.FriendPoints:
-                iconEmitter.Edmit_FdPoint(_from.gameObject, _value, count, countPunch: _countPunch);
+                iconEmitter.Edmit_FdPoint(_from.gameObject, _value, count);
                 break;
             case ResourceType.Item:
-                iconEmitter.Edmit_Item(_from.gameObject, _value, count, storeBar.btnStorage.gameObject, _resType, countPunch: _countPunch);
+                iconEmitter.Edmit_Item(_from.gameObject, _value, count, storeBar.btnStorage.gameObject, _resType);
                 break;
             default:
-                iconEmitter.Edmit_Status(_from.gameObject, _value, count, _resType, countPunch: _countPunch);
+                iconEmitter.Edmit_Status(_from.gameObject, _value, count, _resType);
                 break;
         }
     }

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public class MissionBar2DUI : MonoBehaviour
 {
     [Header("MissionBar")]
-    public Transform tranSelf = null;
     public Transform tranContent = null;
     public List<MissionBoxObj> missionBoxs = null;
 

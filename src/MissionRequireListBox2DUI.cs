@@ -70,12 +70,9 @@ public class MissionRequireListBox2DUI : MonoBehaviour
 
     void CleanRequireBoxs()
     {
-        if (requireBoxs != null)
+        for (int i = 0; i < requireBoxs.Count; i++)
         {
-            for (int i = 0; i < requireBoxs.Count; i++)
-            {
-                if (requireBoxs[i] != null) Destroy(requireBoxs[i].gameObject);
-            }
+            Destroy(requireBoxs[i].gameObject);
         }
         requireBoxs = new List<MissionRequireBoxObj>();
     }
@@ -87,17 +84,12 @@ public class MissionRequireListBox2DUI : MonoBehaviour
     /// </summary>
     public void ClickMissionRequireListBox(int _boxID, bool _updateUI)
     {
-        if (_boxID < 0 || _boxID >= requireBoxs.Count) return;
-
         selectedBoxID = _boxID;
         MissionRequireBoxObj box = requireBoxs[_boxID];
         box.Init(box.GetFloorBoxID(), _updateUI);
 
         FloorBox floorBox = FloorController.Instance().GetFloorBox(box.GetFloorBoxID());
-        if (floorBox != null)
-        {
-            GameManager.Instance().SetSelectionActiveFloorBox(floorBox);
-            CameraMove.Instance().SetMoveToBuilding(floorBox, cameraMoveTime, true);
-        }
+        GameManager.Instance().SetSelectionActiveFloorBox(floorBox);
+        CameraMove.Instance().SetMoveToBuilding(floorBox, cameraMoveTime, true);
     }
 }

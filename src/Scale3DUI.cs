@@ -35,7 +35,6 @@ public class Scale3DUI : MonoBehaviour
     public void PlayAction()
     {
         if (playing) return;
-        if (tranTarget == null) tranTarget = transform;
         if (isActiveAndEnabled == false) return;
 
         playing = true;

@@ -4,14 +4,13 @@ using UnityEngine.UI;
 using AssemblyCSharp;
 
 /// <summary>
-/// A label that counts up from 0 to a value over countTime seconds, on its UI Text or MainFont.
+/// A label that counts up from 0 to a value over countTime seconds, on its UI Text.
 /// A count asked for while the object is inactive starts when it becomes active.
 /// </summary>
 public class SelfCountingLabel_Text : MonoBehaviour
 {
     [Header("Label")]
     public Text text = null;
-    public MainFont mainFont = null;
 
     [Header("Setting")]
     public float countTime = 0.5f;
@@ -19,7 +18,6 @@ public class SelfCountingLabel_Text : MonoBehaviour
 
     [Header("State")]
     public double targetValue = 0;
-    public double currValue = 0;
     public bool counting = false;
 
     IEnumerator ienumCount = null;
@@ -82,13 +80,6 @@ public class SelfCountingLabel_Text : MonoBehaviour
 
     void SetValue(double _value)
     {
-        currValue = _value;
-        string label = string.Format(format, FormatUtils.FormatPickCoin(_value));
-
-        if (text == null) text = GetComponent<Text>();
-        if (mainFont == null) mainFont = GetComponent<MainFont>();
-
-        if (text != null) text.text = label;
-        if (mainFont != null) mainFont.SetText(label);
+        text.text = string.Format(format, FormatUtils.FormatPickCoin(_value));
     }
 }

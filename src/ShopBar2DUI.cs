@@ -8,7 +8,6 @@ using UnityEngine.UI;
 public class ShopBar2DUI : MonoBehaviour
 {
     [Header("ShopBar")]
-    public Transform tranSelf = null;
     public Button btnShop = null;
     public Transform tranNewMark = null;
 

@@ -82,7 +82,7 @@ public class SoundController : MonoBehaviour
         if (playBGMusic == false) return;
 
         bgMusicSource.Stop();
-        bgMusicSource.clip = GetBGClip(_clip);
+        bgMusicSource.clip = bgClips[(int)_clip];
         bgMusicSource.loop = true;
         bgMusicSource.Play();
     }
@@ -134,33 +134,7 @@ public class SoundController : MonoBehaviour
         if (playSound == false) return;
 
         soundSource.Stop();
-        soundSource.clip = GetClip(_clip);
+        soundSource.clip = clips[(int)_clip];
         soundSource.Play();
-    }
-    //---------------------------
-    /// <summary>
-    /// The clip set for the index, or the one in Resources under Music/ when none is set.
-    /// </summary>
-    AudioClip GetBGClip(BGClipIndex _clip)
-    {
-        int index = (int)_clip;
-        if (bgClips != null && index < bgClips.Length && bgClips[index] != null)
-        {
-            return bgClips[index];
-        }
-        return Resources.Load("Music/" + _clip.ToString(), typeof(AudioClip)) as AudioClip;
-    }
-
-    /// <summary>
-    /// The clip set for the index, or the one in Resources under Sound/ when none is set.
-    /// </summary>
-    AudioClip GetClip(ClipIndex _clip)
-    {
-        int index = (int)_clip;
-        if (clips != null && index < clips.Length && clips[index] != null)
-        {
-            return clips[index];
-        }
-        return Resources.Load("Sound/" + _clip.ToString(), typeof(AudioClip)) as AudioClip;
     }
 }

@@ -22,11 +22,6 @@ public class SpriteAnim3DUI : MonoBehaviour
 
     public void PlayOneTime()
     {
-        if (spriteRenderer == null) spriteRenderer = GetComponent<SpriteRenderer>();
-        if (spriteRenderer == null || sprites == null || sprites.Length == 0) return;
-        // A coroutine cannot run on an inactive object, as in Unity.
-        if (isActiveAndEnabled == false) return;
-
         if (ienumPlay != null)
         {
             StopCoroutine(ienumPlay);

@@ -106,19 +106,10 @@ namespace DataLoader
             return Path.Combine(SaveFolder, _fileName);
         }
         //---------------------------
-        /// <summary>
-        /// Writes a temporary file first and then moves it over the old one, so a failed write
-        /// never leaves half a profile.
-        /// </summary>
         static void WriteFile(string _fileName, UserProfile _profile)
         {
             Directory.CreateDirectory(SaveFolder);
-
-            string path = GetFilePath(_fileName);
-            string tempPath = path + ".tmp";
-
-            File.WriteAllText(tempPath, JsonMapper.ToJson(_profile));
-            File.Move(tempPath, path, true);
+            File.WriteAllText(GetFilePath(_fileName), JsonMapper.ToJson(_profile));
         }
         //---------------------------
         /// <summary>
