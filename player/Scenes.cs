@@ -240,8 +240,7 @@ public static class Scenes
         ui.missionBar = BuildMissionBar(ui.tranDefaultButton);
         ui.storeBar = BuildStoreBar(ui.tranDefaultButton);
         ui.actorInforBox = BuildActorInforBox(ui.tranMainPage);
-        ui.tranSubInforBox = Node("SubInforBox", ui.tranMainPage);
-        ui.txtDefence = Font("Defence", ui.tranSubInforBox);
+        ui.txtDefence = Font("Defence", Node("SubInforBox", ui.tranMainPage));
 
         ui.tranMainInforBox = Node("MainInforBox", root, false);
         ui.mainBuildingBox = BuildMainBuildingBox(root);

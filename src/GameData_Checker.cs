@@ -27,6 +27,7 @@ public class GameData_Checker : MonoBehaviour
         allLoaded &= CheckTable("GameData_Default", GameData_Default.LoadData());
         allLoaded &= CheckTable("GameData_WorkData", GameData_WorkData.LoadData());
         allLoaded &= CheckTable("GameData_LuckDrop", ParseRecords("GameData_LuckDrop.DropList", GameData_LuckDrop.GetDropList(), 2) != null);
+        allLoaded &= CheckTable("ActorInforBox2DUI", ParseRecords("ActorInforBox2DUI.SellPackList", ActorInforBox2DUI.SellPackList, 4) != null);
 
         return allLoaded;
     }

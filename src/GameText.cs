@@ -86,7 +86,6 @@ public class GameText
     /// </summary>
     static readonly Dictionary<int, string> resTypeTable = new Dictionary<int, string>
     {
-        { -1, "None" },
         { 0, "Stars" },
         { 1, "Coins" },
         { 2, "Gems" },
@@ -106,9 +105,6 @@ public class GameText
         { 1000, "Spores" },
         { 1500, "Advanced Spores" },
         { 1900, "Floor" },
-        { 2000, "Building" },
-        { 6000, "Item" },
-        { 30000, "Action" },
     };
 
     /// <summary>

@@ -16,7 +16,6 @@ public class MainGame2DUI : MonoBehaviour
     public Transform tranMainInforBox = null;
 
     [Header("SubInforBox")]
-    public Transform tranSubInforBox = null;
     public MainFont txtDefence = null;
 
     [Header("Panels")]
