@@ -81,16 +81,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return _value.value;
         }
 
-        public static bool operator ==(ObscuredLong _a, ObscuredLong _b)
-        {
-            return _a.value == _b.value;
-        }
-
-        public static bool operator !=(ObscuredLong _a, ObscuredLong _b)
-        {
-            return _a.value != _b.value;
-        }
-
         public bool Equals(ObscuredLong _other)
         {
             return value == _other.value;
@@ -134,16 +124,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator double(ObscuredDouble _value)
         {
             return _value.value;
-        }
-
-        public static bool operator ==(ObscuredDouble _a, ObscuredDouble _b)
-        {
-            return _a.value == _b.value;
-        }
-
-        public static bool operator !=(ObscuredDouble _a, ObscuredDouble _b)
-        {
-            return _a.value != _b.value;
         }
 
         public bool Equals(ObscuredDouble _other)

@@ -7,22 +7,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Log = 3 }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Write(message, LogType.Log); }
-        public static void Log(object message, Object context) { Write(message, LogType.Log); }
-        public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
-        public static void LogWarning(object message) { Write(message, LogType.Warning); }
-        public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
-        public static void LogError(object message, Object context) { Write(message, LogType.Error); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
-        public static void LogException(Exception e) { Write(e.ToString(), LogType.Exception); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 
         static void Write(object message, LogType type)
         {
@@ -47,16 +37,7 @@ namespace UnityEngine
             set { persistentPath = value; PlayerPrefs.Reload(); }
         }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static string version { get { return "1.0"; } }
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
-        public static bool quitRequested;
-        public static void Quit() { quitRequested = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         internal static void RaiseLog(string text, string stack, LogType type)
         {
@@ -111,13 +92,8 @@ namespace UnityEngine
         }
         static void Set(string key, string value) { Values[key] = value; Save(); }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int r) ? r : defaultValue;
@@ -127,8 +103,6 @@ namespace UnityEngine
         {
             return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float r) ? r : defaultValue;
         }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
     }
 
     /// <summary>Values the host or a test sets.</summary>
@@ -136,42 +110,28 @@ namespace UnityEngine
     {
         public static int width = 750;
         public static int height = 1334;
-        public static float dpi = 326f;
     }
 
     public struct Touch
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
 
     /// <summary>Values the host or a test sets.</summary>
     public static class Input
     {
         public static Vector3 mousePosition;
         public static Touch[] touches = new Touch[0];
-        public static bool[] mouseButtons = new bool[3];
         public static bool[] mouseButtonsDown = new bool[3];
         public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
-        public static bool GetMouseButton(int button) { return mouseButtons[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseButtonsDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool multiTouchEnabled = true;
     }
 
     public static class SystemInfo
     {
         public static int graphicsMemorySize { get { return 0; } }
-        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
-        public static string deviceModel { get { return "headless"; } }
     }
 }
 

@@ -11,18 +11,11 @@ namespace UnityEngine
         public GameObject gameObject { get { return gameObjectValue; } internal set { gameObjectValue = value; } }
         public Transform transform { get { return gameObjectValue.transform; } }
         public override string name { get { return gameObjectValue != null ? gameObjectValue.name : base.name; } set { if (gameObjectValue != null) gameObjectValue.name = value; else base.name = value; } }
-        public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObjectValue.tag == t; }
-        public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
     }
 
     public class Behaviour : Component
@@ -56,26 +49,12 @@ namespace UnityEngine
     {
         internal bool awoken, started, enableCalled;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = PlayerLoop.FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutine(this, methodName); }
-        public void StopAllCoroutines() { PlayerLoop.StopAllCoroutines(this); }
 
         public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

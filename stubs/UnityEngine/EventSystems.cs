@@ -15,7 +15,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get { return currentValue; } set { currentValue = value; } }
         public BaseInputModule currentInputModule { get { return GetComponent<BaseInputModule>(); } }
         public GameObject currentSelectedGameObject { get { return selected; } }
-        public void SetSelectedGameObject(GameObject go) { selected = go; }
 
         void OnEnable() { currentValue = this; }
         void OnDisable() { if (currentValue == this) currentValue = null; }
@@ -31,7 +30,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public int pointerId;
-        public Vector2 position;
         public GameObject pointerEnter;
         public GameObject pointerPress;
         public GameObject pointerDrag;

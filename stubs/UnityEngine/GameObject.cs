@@ -15,12 +15,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] types) : this(name, true)
-        {
-            foreach (Type t in types) AddComponent(t);
-        }
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -57,8 +52,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
-        public Scene scene { get { return new Scene(); } }
 
         public void SetActive(bool value)
         {
@@ -102,22 +95,6 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T t && !c.destroyed) return t;
             return default(T);
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
-        }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -137,29 +114,6 @@ namespace UnityEngine
             foreach (Component c in go.components) if (c is T t && !c.destroyed) list.Add(t);
             foreach (Transform child in go.transformValue.children) Collect(child.gameObject, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformValue; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) if (c is MonoBehaviour mb) PlayerLoop.CallMessage(mb, methodName); }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in PlayerLoop.AllSceneObjects()) if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in PlayerLoop.AllSceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public struct Scene

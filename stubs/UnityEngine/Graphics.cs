@@ -6,7 +6,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, BGRA32 = 14, RGBAHalf = 17, RGBAFloat = 20 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, RGBAHalf = 17, RGBAFloat = 20 }
 
     public class Texture : Object
     {
@@ -38,7 +38,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = Store(c); }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
@@ -136,19 +135,15 @@ namespace UnityEngine
         public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
         public void SetColor(string property, Color value) { colors[property] = value; }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
     }
 
     public class Renderer : Component
     {
         Material shared;
-        bool enabledValue = true;
-        public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
         public string sortingLayerName = "Default";
         public int sortingOrder;
 
-        public Material sharedMaterial { get { return shared; } set { shared = value; } }
         /// <summary>As in Unity, the first read gives this renderer its own copy of the shared material.</summary>
         public Material material
         {
@@ -166,7 +161,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class MeshRenderer : Renderer { }
@@ -175,7 +169,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
@@ -205,19 +198,11 @@ namespace UnityEngine
             return new Vector3((v.x / (orthographicSize * aspect) + 1f) * 0.5f * Screen.width,
                                (v.y / orthographicSize + 1f) * 0.5f * Screen.height, v.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 s)
-        {
-            var v = new Vector3((s.x / Screen.width * 2f - 1f) * orthographicSize * aspect,
-                                (s.y / Screen.height * 2f - 1f) * orthographicSize, s.z);
-            return transform.position + transform.rotation * v;
-        }
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class CanvasRenderer : Component { }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value; } }
 
-        public int GetInstanceID() { return instanceId; }
-
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -54,19 +52,9 @@ namespace UnityEngine
             return null;
         }
 
-        //---- Instantiate
-        public static Object Instantiate(Object original) { return Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object o = Clone(original, null);
-            Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object o = Clone(original, parent);
             Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
             if (t != null) { t.position = position; t.rotation = rotation; }
             return o;
@@ -180,13 +168,7 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public Transform parent { get { return parentValue; } set { SetParent(value); } }
         public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -52,18 +51,7 @@ namespace UnityEngine
             }
             return null;
         }
-        public Transform FindChild(string n) { return Find(n); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
         public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
-        public void SetSiblingIndex(int i)
-        {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Insert(Mathf.Clamp(i, 0, parentValue.children.Count), this);
-        }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
         //---- local values
         public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
@@ -85,7 +73,6 @@ namespace UnityEngine
             get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
             set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 position
         {
             get { return parentValue == null ? localPositionValue : parentValue.TransformPoint(localPositionValue); }
@@ -98,27 +85,13 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public void Translate(Vector3 v) { localPositionValue += v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { localRotationValue = localRotationValue * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         /// <summary>With centred anchors the anchored position is the local position.</summary>
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
-        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-        public enum Axis { Horizontal, Vertical }
     }
 }

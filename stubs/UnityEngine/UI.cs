@@ -4,26 +4,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-
-    [System.Serializable]
-    public class UnityEvent
-    {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-    }
 
     [System.Serializable]
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
     }
 }
@@ -62,7 +48,6 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] Texture m_Texture;
-        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
         public override void SetNativeSize()
         {
             if (m_Texture != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(m_Texture.width, m_Texture.height);
@@ -72,9 +57,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] int m_FontSize = 14;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Selectable : UIBehaviour
@@ -85,9 +68,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [System.Serializable] public class ButtonClickedEvent : UnityEvent { }
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
     }
 
     public class ScrollRect : UIBehaviour
@@ -98,7 +78,6 @@ namespace UnityEngine.UI
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         /// <summary>Setting a position raises onValueChanged, as scrolling does.</summary>
         public float horizontalNormalizedPosition { get { return m_Horizontal; } set { m_Horizontal = value; onValueChanged.Invoke(normalizedPosition); } }
-        public float verticalNormalizedPosition { get { return m_Vertical; } set { m_Vertical = value; onValueChanged.Invoke(normalizedPosition); } }
         public Vector2 normalizedPosition { get { return new Vector2(m_Horizontal, m_Vertical); } }
     }
 
