@@ -15,12 +15,6 @@ public class BattleTests : EngineTest
     static void Away(double _s) { UnbiasedTime.Away += TimeSpan.FromSeconds(_s); }
     static BattleGroundScript Ground { get { return BattleGroundScript.GetInstance(); } }
 
-    static void StartGame()
-    {
-        Scenes.Start();
-        RunTo(12f);
-    }
-
     /// <summary>A monster floor: floor 2, building 7, user items 1..6 holding building ids 1..6, worker 1 when actor ≥ 0.</summary>
     static DataObject.UserFloorBox Ufb(int _monsters, int _actor)
     {

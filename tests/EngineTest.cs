@@ -45,4 +45,11 @@ public abstract class EngineTest : IDisposable
     protected static void RunTo(float t) { while (Time.time < t - 1e-4f) PlayerLoop.Step(); }
 
     protected static void NoExceptions() { Assert.Empty(PlayerLoop.Exceptions); }
+
+    /// <summary>Starts the game as the player does and runs past the start screen and the main start-up.</summary>
+    protected static void StartGame(float _until = 12f)
+    {
+        Scenes.Start();
+        RunTo(_until);
+    }
 }

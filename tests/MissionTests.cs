@@ -10,12 +10,6 @@ public class MissionTests : EngineTest
     static MissionListController MLC { get { return MissionListController.Instance(); } }
     static DataObject.UserMission M(int _id) { return StaticHelper.GetMission(_id); }
 
-    static void StartGame()
-    {
-        Scenes.Start();
-        RunTo(12f);
-    }
-
     /// <summary>Puts a building on a floor box in the profile and in the view.</summary>
     static void SetBuilding(int _fbID, int _buildingID, int _level)
     {

@@ -11,8 +11,7 @@ public class SceneryTests : EngineTest
     static void StartAt(int _hour, int _minute = 0)
     {
         UnbiasedTime.StartTime = new DateTime(2024, 3, 1, _hour, _minute, 0);
-        Scenes.Start();
-        RunTo(12f);
+        StartGame();
     }
 
     static void Near(Vector3 e, Vector3 a) { Assert.True((e - a).magnitude < 1e-4f, e + " != " + a); }

@@ -9,12 +9,6 @@ public class ShopTests : EngineTest
     static FloorBox Box(int _id) { return FloorController.Instance().GetFloorBox(_id); }
     static DataObject.UserFloorBox Saved(int _id) { return DataLoader.UserProfileLoader.Load().userFloorBox[_id.ToString()]; }
 
-    static void StartGame()
-    {
-        Scenes.Start();
-        RunTo(12f);
-    }
-
     static BuyFloorBox2DUI OpenFloorShop(int _filter = -1)
     {
         StartGame();

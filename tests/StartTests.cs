@@ -9,13 +9,6 @@ public class StartTests : EngineTest
 {
     static MainGame2DUI UI { get { return MainGame2DUI.Instance(); } }
 
-    /// <summary>Starts the game and runs past the start screen and the main start-up (mask faded).</summary>
-    static void StartGame(float _until = 12f)
-    {
-        Scenes.Start();
-        RunTo(_until);
-    }
-
     [Fact]
     public void J1_StartScreen_LoadsMainScene_AndDestroysItself()
     {

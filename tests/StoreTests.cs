@@ -11,7 +11,6 @@ public class StoreTests : EngineTest
     static MainGame2DUI UI { get { return MainGame2DUI.Instance(); } }
     static DataObject.UserProfile Profile { get { return StaticHelper.GetUserProfile(); } }
 
-    static void StartGame() { Scenes.Start(); RunTo(12f); }
     static string[] Texts(IEnumerable<MainFont> _fonts) { var l = new List<string>(); foreach (MainFont f in _fonts) l.Add(f.GetText()); return l.ToArray(); }
     static string[] SlotTexts(StoreBar2DUI _bar) { var l = new List<MainFont>(); for (int i = 0; i < 4; i++) l.Add(_bar.GetStoreBox(i).txtValue); return Texts(l); }
     static string[] RowTexts(StoreBar2DUI _bar) { return Texts(_bar.itemObjs.ConvertAll(r => r.txtInfor)); }

@@ -16,11 +16,10 @@ public class WorkTests : EngineTest
     static FloorBox FB(int _id) { return FloorController.Instance().GetFloorBoxs()[_id]; }
 
     /// <summary>Starts the game, device clock at 2024-01-31 23:59:00, past the start-up.</summary>
-    static void StartGame()
+    static void StartAtMidnight()
     {
-        Scenes.Start();
         UnbiasedTime.StartTime = new DateTime(2024, 1, 31, 23, 59, 0);
-        RunTo(12f);
+        StartGame();
     }
 
     /// <summary>Opens the working box as a tap on the floor box does.</summary>
@@ -49,7 +48,7 @@ public class WorkTests : EngineTest
     [Fact]
     public void J8_WorkJob_StartCountdownCollect_AcrossMidnight()
     {
-        StartGame();
+        StartAtMidnight();
         FloorBox farm = Open(2);
         Assert.Equal("Start", Box.txtStart.GetText());
         Assert.Equal("Time : 00:01:00", Box.txtTime.GetText());
@@ -101,7 +100,7 @@ public class WorkTests : EngineTest
     [Fact]
     public void J8_StartRules_Workers_Resources_NoWorkerJob_AndRefreshOnlyInWait()
     {
-        StartGame();
+        StartAtMidnight();
         Open(3); // lumber camp: 1 worker, 5 food
         Click();
         Assert.Equal(15, Has((int)ResourceType.Food));
@@ -151,7 +150,7 @@ public class WorkTests : EngineTest
     [Fact]
     public void J8_SpeedUp_ShortGems_AndCollectWhileTimerRuns()
     {
-        StartGame();
+        StartAtMidnight();
         FloorBox farm = Open(2);
         Click();
         RunTo(16f); // workers arrived, timer runs
@@ -218,7 +217,7 @@ public class WorkTests : EngineTest
     [Fact]
     public void J9_FloatingCount_SinksAndFades_OrRisesWithSmoke()
     {
-        StartGame();
+        StartAtMidnight();
         UI.AddSubObjInScreen(FB(2), 1, 20, false, 0.7f);
         UI.AddSubObjInScreen(FB(2), 6003, 3, true, 0.2f);
         SubObjItem down = All<SubObjItem>()[0], up = All<SubObjItem>()[1];
@@ -246,7 +245,7 @@ public class WorkTests : EngineTest
     [Fact]
     public void J16_ShortRowClick_FindsFloorBox_MovesCamera_OpensItsBox()
     {
-        StartGame();
+        StartAtMidnight();
         GameManager gm = GameManager.Instance();
         Transform cam = Camera.main.transform;
         StaticHelper.UserProfileValue_UseCoin(490);
@@ -305,7 +304,7 @@ public class WorkTests : EngineTest
     [Fact]
     public void J16_RowInit_LongPress_TouchMessage_AndStoreBarCallback()
     {
-        StartGame();
+        StartAtMidnight();
         ResTypeAndValueRowObj row = NewRow();
         Func<int, long, long, string> init = (t, n, have) => { row.Init(t, n, have); return row.txtInfor.GetText() + "|" + row.txtName.GetText(); };
         Assert.Equal("x5|Apple", init(6003, 5, -1));
