@@ -51,7 +51,8 @@ public static class GameData_Default
     }
 
     /// <summary>
-    /// Value index in a DefaultFloorBoxList record.
+    /// Value index in a DefaultFloorBoxList or DefaultExploreMapList record; item slots 1..6
+    /// follow Item1.
     /// </summary>
     public enum DefaultFloorBoxDataEnum
     {
@@ -60,6 +61,7 @@ public static class GameData_Default
         Level = 2,
         MissionID = 3,
         MonsterCount = 4,
+        Item1 = 5,
     }
 
     /// <summary>
@@ -76,20 +78,26 @@ public static class GameData_Default
 
     /// <summary>
     /// setting id, start value. 1000 is the army troop count, 1010 the last army recovery time
-    /// (Unix milliseconds; 0 is long ago).
+    /// (Unix milliseconds; a new profile stamps it with the current time).
     /// </summary>
     public static ObscuredString DefaultSettingList = "1000,5|1010,0";
 
     /// <summary>
-    /// floor box id, floor type, building id, building level, mission set id, monster count.
+    /// floor box id, floor type, building id, building level, mission set id, monster count, six
+    /// item slots (the building ids the battle ground puts on its tiles; -1 an unused slot).
     /// </summary>
     public static ObscuredString DefaultFloorBoxList =
-        "0,1,0,1,-1,0|" +
-        "1,1,1,1,-1,0|" +
-        "2,1,2,1,-1,0|" +
-        "3,1,3,1,-1,0|" +
-        "4,2,7,1,1,3|" +
-        "5,0,-999,1,-1,0";
+        "0,1,0,1,-1,0,-1,-1,-1,-1,-1,-1|" +
+        "1,1,1,1,-1,0,-1,-1,-1,-1,-1,-1|" +
+        "2,1,2,1,-1,0,-1,-1,-1,-1,-1,-1|" +
+        "3,1,3,1,-1,0,-1,-1,-1,-1,-1,-1|" +
+        "4,2,7,1,1,3,-1,-1,-1,-1,-1,-1|" +
+        "5,0,-999,1,-1,0,-1,-1,-1,-1,-1,-1";
+
+    /// <summary>
+    /// The explore map (the war world's floor boxes), records as in DefaultFloorBoxList.
+    /// </summary>
+    public static ObscuredString DefaultExploreMapList = "5,2,7,1,-1,3,1,2,3,4,5,6";
 
     /// <summary>
     /// item id (Item.ItemType), count.
@@ -117,7 +125,8 @@ public static class GameData_Default
 
     static GameData_Checker.DataTable defaultTable = new GameData_Checker.DataTable("GameData_Default.DefaultList", 2, () => DefaultList);
     static GameData_Checker.DataTable settingTable = new GameData_Checker.DataTable("GameData_Default.DefaultSettingList", 2, () => DefaultSettingList);
-    static GameData_Checker.DataTable floorBoxTable = new GameData_Checker.DataTable("GameData_Default.DefaultFloorBoxList", 6, () => DefaultFloorBoxList);
+    static GameData_Checker.DataTable floorBoxTable = new GameData_Checker.DataTable("GameData_Default.DefaultFloorBoxList", 12, () => DefaultFloorBoxList);
+    static GameData_Checker.DataTable exploreMapTable = new GameData_Checker.DataTable("GameData_Default.DefaultExploreMapList", 12, () => DefaultExploreMapList);
     static GameData_Checker.DataTable itemTable = new GameData_Checker.DataTable("GameData_Default.DefaultItemList", 2, () => DefaultItemList);
     static GameData_Checker.DataTable resourceTable = new GameData_Checker.DataTable("GameData_Default.DefaultResourceList", 2, () => DefaultResourceList);
     static GameData_Checker.DataTable islandLevelTable = new GameData_Checker.DataTable("GameData_Default.IslandLevelList", 2, () => IslandLevelList);
@@ -129,6 +138,7 @@ public static class GameData_Default
         bool loaded = defaultTable.Load();
         loaded &= settingTable.Load();
         loaded &= floorBoxTable.Load();
+        loaded &= exploreMapTable.Load();
         loaded &= itemTable.Load();
         loaded &= resourceTable.Load();
         loaded &= islandLevelTable.Load();
@@ -179,16 +189,16 @@ public static class GameData_Default
     }
     //---------------------------
     /// <summary>
-    /// Floor box ids of a new island, in table order.
+    /// Floor box ids of a new island, or with _exploreMap of its explore map, in table order.
     /// </summary>
-    public static List<int> GetDefaultFloorBoxIDs()
+    public static List<int> GetDefaultFloorBoxIDs(bool _exploreMap = false)
     {
-        return floorBoxTable.GetIDs();
+        return (_exploreMap ? exploreMapTable : floorBoxTable).GetIDs();
     }
     //---------------------------
-    public static int GetDefaultFloorBoxValue(int _floorBoxID, DefaultFloorBoxDataEnum _data)
+    public static int GetDefaultFloorBoxValue(int _floorBoxID, DefaultFloorBoxDataEnum _data, bool _exploreMap = false)
     {
-        return floorBoxTable.GetValue(_floorBoxID, (int)_data);
+        return (_exploreMap ? exploreMapTable : floorBoxTable).GetValue(_floorBoxID, (int)_data);
     }
     //---------------------------
     static Dictionary<int, int> GetPairs(GameData_Checker.DataTable _table)

@@ -50,7 +50,8 @@ namespace DataLoader
         //---------------------------
         /// <summary>
         /// A profile with the start values of GameData_Default and every mission of
-        /// GameData_MissionListData. Its creation time stays 0 until the game stamps it.
+        /// GameData_MissionListData. Its creation time stays 0 until the game stamps it; its last
+        /// army recovery time (setting 1010) is now.
         /// </summary>
         static UserProfile CreateNewProfile()
         {
@@ -80,16 +81,16 @@ namespace DataLoader
             {
                 profile.addUserSetting(new UserSetting(setting.Key, setting.Value));
             }
+            profile.getUserSettingMap()[1010].setCount(StaticHelper.getTimeInJavaLong(UnbiasedTime.Instance.Now()));
 
             foreach (int floorBoxID in GameData_Default.GetDefaultFloorBoxIDs())
             {
-                UserFloorBox floorBox = new UserFloorBox(floorBoxID);
-                floorBox.floorID = GameData_Default.GetDefaultFloorBoxValue(floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.FloorType);
-                floorBox.buildingID = GameData_Default.GetDefaultFloorBoxValue(floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.BuildingID);
-                floorBox.level = GameData_Default.GetDefaultFloorBoxValue(floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.Level);
-                floorBox.missionID = GameData_Default.GetDefaultFloorBoxValue(floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.MissionID);
-                floorBox.monsterCount = GameData_Default.GetDefaultFloorBoxValue(floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.MonsterCount);
-                profile.addUserFloorBox(floorBox);
+                profile.addUserFloorBox(CreateFloorBox(floorBoxID, false));
+            }
+
+            foreach (int floorBoxID in GameData_Default.GetDefaultFloorBoxIDs(true))
+            {
+                profile.userExploreMap[floorBoxID.ToString()] = CreateFloorBox(floorBoxID, true);
             }
 
             foreach (int missionID in GameData_MissionListData.GetMissionIDs())
@@ -99,6 +100,27 @@ namespace DataLoader
             }
 
             return profile;
+        }
+        //---------------------------
+        /// <summary>
+        /// A floor box from its GameData_Default record, of the island or with _exploreMap of the
+        /// explore map. Item slot n holds the slot's building id as its count; -1 slots stay empty.
+        /// </summary>
+        static UserFloorBox CreateFloorBox(int _floorBoxID, bool _exploreMap)
+        {
+            UserFloorBox floorBox = new UserFloorBox(_floorBoxID);
+            floorBox.floorID = GameData_Default.GetDefaultFloorBoxValue(_floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.FloorType, _exploreMap);
+            floorBox.buildingID = GameData_Default.GetDefaultFloorBoxValue(_floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.BuildingID, _exploreMap);
+            floorBox.level = GameData_Default.GetDefaultFloorBoxValue(_floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.Level, _exploreMap);
+            floorBox.missionID = GameData_Default.GetDefaultFloorBoxValue(_floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.MissionID, _exploreMap);
+            floorBox.monsterCount = GameData_Default.GetDefaultFloorBoxValue(_floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.MonsterCount, _exploreMap);
+
+            for (int slot = 1; slot <= 6; slot++)
+            {
+                int buildingID = GameData_Default.GetDefaultFloorBoxValue(_floorBoxID, GameData_Default.DefaultFloorBoxDataEnum.Item1 + slot - 1, _exploreMap);
+                if (buildingID != -1) floorBox.userItem[slot.ToString()] = new UserItem(slot, buildingID);
+            }
+            return floorBox;
         }
         //---------------------------
         static string GetFilePath(string _fileName)

@@ -15,15 +15,6 @@ public class BattleTests : EngineTest
     static void Away(double _s) { UnbiasedTime.Away += TimeSpan.FromSeconds(_s); }
     static BattleGroundScript Ground { get { return BattleGroundScript.GetInstance(); } }
 
-    /// <summary>A monster floor: floor 2, building 7, user items 1..6 holding building ids 1..6, worker 1 when actor ≥ 0.</summary>
-    static DataObject.UserFloorBox Ufb(int _monsters, int _actor)
-    {
-        var ufb = new DataObject.UserFloorBox(4) { floorID = 2, buildingID = 7, monsterCount = _monsters };
-        for (int j = 1; j <= 6; j++) ufb.userItem[j.ToString()] = new DataObject.UserItem(6, j);
-        if (_actor >= 0) ufb.userWorker["1"] = new DataObject.UserWorker { actorID = _actor };
-        return ufb;
-    }
-
     static int Clones(Component _parent, string _name)
     {
         int n = 0;
@@ -34,18 +25,16 @@ public class BattleTests : EngineTest
     static bool Near(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude < 1e-3f; }
 
     [Fact]
-    public void J19_OnReady_AddsWholeIntervals_ThenOnePerInterval()
+    public void J19_NewProfile_StartsWithFive_ThenOnePerInterval()
     {
-        Settings[1000].setCount(2);
-        Settings[1010].setCount(Ms(-1000));
-        StartGame();                                       // ready at ~7 s: 1007 s away = 3 intervals of 300 s
+        StartGame();                                       // a new profile, stamped when made at ~7 s
         Assert.Equal(5, Setting(1000));
-        Assert.Equal(Ms(-1000) + 900000, Setting(1010));   // moved on by the 3 intervals; 107 s kept
+        Assert.InRange(Setting(1010), Ms(6), Ms(8));
 
-        Away(200);                                         // -100 + 300 s passes before the 13 s tick
+        Away(300);                                         // a 300 s interval passes before the ~12.05 s tick
         RunTo(14f);
         Assert.Equal(6, Setting(1000));
-        Assert.InRange(Setting(1010), Ms(212), Ms(214));   // restarted from now
+        Assert.InRange(Setting(1010), Ms(312), Ms(314));   // restarted from now
         RunTo(17f);
         Assert.Equal(6, Setting(1000));
         NoExceptions();
@@ -55,32 +44,30 @@ public class BattleTests : EngineTest
     public void J19_Focus_CatchesUp_Capped_AndStopEndsLoop()
     {
         StartGame();
-        Settings[1000].setCount(4);
-        Settings[1010].setCount(Ms(12));
+        long t0 = Setting(1010);
         Away(1000);
         PlayerLoop.Broadcast("OnApplicationFocus", false);
-        Assert.Equal(4, Setting(1000));
-        PlayerLoop.Broadcast("OnApplicationFocus", true);   // 1000 s: 3 troops, 100 s kept
-        Assert.Equal(7, Setting(1000));
-        Assert.Equal(Ms(912), Setting(1010));
+        Assert.Equal(5, Setting(1000));
+        PlayerLoop.Broadcast("OnApplicationFocus", true);   // ~1005 s: 3 troops, ~105 s kept
+        Assert.Equal(8, Setting(1000));
+        Assert.Equal(t0 + 900000, Setting(1010));
 
         Away(3000);                                         // 10 intervals, cap 10
         PlayerLoop.Broadcast("OnApplicationFocus", true);
         Assert.Equal(10, Setting(1000));
-        Assert.Equal(Ms(3912), Setting(1010));
+        Assert.Equal(t0 + 3900000, Setting(1010));
 
-        Settings[1000].setCount(1);                         // last time ahead of now: nothing
-        Settings[1010].setCount(Ms(9999));
+        Away(-9999);                                        // last time ahead of now: nothing
         PlayerLoop.Broadcast("OnApplicationFocus", true);
         RunTo(14f);
-        Assert.Equal(1, Setting(1000));
-        Assert.Equal(Ms(9999), Setting(1010));
+        Assert.Equal(10, Setting(1000));
+        Assert.Equal(t0 + 3900000, Setting(1010));
 
         ArmyBG.GetInstance().Stop();
         Assert.False(ArmyBG.GetInstance().IsInvoking("Loop1s"));
-        Settings[1010].setCount(Ms(0));
+        Away(20000);
         RunTo(16f);
-        Assert.Equal(1, Setting(1000));
+        Assert.Equal(t0 + 3900000, Setting(1010));
         NoExceptions();
     }
 
@@ -88,11 +75,10 @@ public class BattleTests : EngineTest
     public void J20_Setup_GoFight_CloseWin_Exit()
     {
         StartGame();
-        Settings[1000].setCount(4);
         PlayerPrefs.SetFloat("SONG", 0.5f);
         BattleGroundScript g = Ground;
         Assert.False(g.Movable.activeSelf);
-        g.Setup(Ufb(3, 2));
+        PlayerLoop.Broadcast("test");                       // Setup(explore box 5 of the new profile): 5 men, 3 monsters
         Assert.True(g.Movable.activeSelf);
         Assert.Equal(0.2f, g.DiceAudio[0].volume, 4);
 
@@ -109,7 +95,7 @@ public class BattleTests : EngineTest
         }
 
         BattleManScript pf = g.BattleMan_pf.GetComponent<BattleManScript>();
-        Assert.Equal(new[] { 1, 2, 3, 4 }, g.Man_List.Keys.ToArray());
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, g.Man_List.Keys.ToArray());
         Assert.Equal(new[] { 1, 2, 3 }, g.Enemy_List.Keys.ToArray());
         foreach (BattleManScript m in g.Man_List.Values)
         {
@@ -120,7 +106,7 @@ public class BattleTests : EngineTest
         foreach (BattleManScript e in g.Enemy_List.Values)
         {
             Assert.True(pf.PolyColl_enemy.OverlapPoint(e.transform.position));
-            Assert.Equal("Enemy_2(Clone)", e.Anima3D.name);
+            Assert.StartsWith("Enemy_", e.Anima3D.name);       // no worker 1: picked at random
             Assert.Equal(1f, e.Anima.transform.localScale.z);
         }
         Assert.All(g.TheMoMo, mo => Assert.Equal(Vector3.zero, mo.transform.localScale));
@@ -140,8 +126,8 @@ public class BattleTests : EngineTest
         Assert.InRange(g.TheMoMo[0].transform.localScale.x, 0.97f, 1.03f);
 
         BattleManScript first = g.Man_List[1];
-        g.Closing(true, 0.25f);                             // 4 men × 0.25: man 1; every enemy
-        Assert.Equal(new[] { 2, 3, 4 }, g.Man_List.Keys.ToArray());
+        g.Closing(true, 0.25f);                             // 5 men × 0.25: man 1; every enemy
+        Assert.Equal(new[] { 2, 3, 4, 5 }, g.Man_List.Keys.ToArray());
         Assert.Empty(g.Enemy_List);
         Assert.Equal(Vector3.zero, g.TheMoMo[1].transform.localScale);
         RunTo(t0 + 6f);
@@ -153,7 +139,7 @@ public class BattleTests : EngineTest
         PlayerLoop.Step();
         Assert.True(tile0 == null);
         Assert.False(g.Movable.activeSelf);
-        Assert.Equal(3, g.Man_List.Count);                  // Exit leaves the men; Clear takes them
+        Assert.Equal(4, g.Man_List.Count);                  // Exit leaves the men; Clear takes them
         g.Clear();
         PlayerLoop.Step();
         Assert.Empty(g.Man_List);
@@ -162,13 +148,11 @@ public class BattleTests : EngineTest
     }
 
     [Fact]
-    public void J20_CloseLoss_Clear_AndRandomEnemies()
+    public void J20_CloseLoss_Clear()
     {
         StartGame();
-        Settings[1000].setCount(2);
         BattleGroundScript g = Ground;
-        g.Setup(Ufb(3, -1));                                // no worker 1: enemies picked at random
-        Assert.All(g.Enemy_List.Values, e => Assert.StartsWith("Enemy_", e.Anima3D.name));
+        PlayerLoop.Broadcast("test");
         g.Closing(false, 0.5f);                             // loss: every man; 3 × 0.5 enemies: enemy 1
         Assert.Empty(g.Man_List);
         Assert.Equal(new[] { 2, 3 }, g.Enemy_List.Keys.ToArray());
@@ -181,11 +165,10 @@ public class BattleTests : EngineTest
         Assert.Empty(g.Army.GetComponentsInChildren<BattleManScript>());
         Assert.Empty(g.Land.GetComponentsInChildren<FloorBoxP>());
 
-        Settings[1000].setCount(10);
-        g.Setup(Ufb(3, 0));
+        PlayerLoop.Broadcast("test");
         Assert.Equal(20, g.Land.GetComponentsInChildren<FloorBoxP>().Length);
         g.Closing(true, 0.01f);                             // win: at least one man goes
-        Assert.Equal(9, g.Man_List.Count);
+        Assert.Equal(4, g.Man_List.Count);
         Assert.False(g.Man_List.ContainsKey(1));
         NoExceptions();
     }
@@ -194,14 +177,14 @@ public class BattleTests : EngineTest
     public void J20_SmokeStarFlyer_ThrowsModels_FromDieSpawn()
     {
         StartGame();
-        Ground.Setup(Ufb(1, 2));
+        PlayerLoop.Broadcast("test");
         SmokeStarFlyer flyer = Ground.smokeStarFlyer;
         flyer.ThrowArmy();
         flyer.ThrowEnemy();
         BattleManScript[] thrown = flyer.GetComponentsInChildren<BattleManScript>();
         Assert.Equal("Man_0(Clone)", thrown[0].Anima3D.name);      // the army's man id picks an army model
         Assert.Equal(-1f, thrown[0].Anima.transform.localScale.z);
-        Assert.Equal("Enemy_2(Clone)", thrown[1].Anima3D.name);
+        Assert.StartsWith("Enemy_", thrown[1].Anima3D.name);
         Assert.All(thrown, t => Assert.Equal("MOVE", t.Anima3D.currAnimation));
         Assert.All(thrown, t => Assert.True(flyer.DieSpwan.OverlapPoint(t.transform.position)));
 

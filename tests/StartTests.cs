@@ -146,6 +146,11 @@ public class StartTests : EngineTest
         Assert.False(CameraMove.Instance().lockCameraMove);
         Assert.Equal(bg[1], cam.backgroundColor);
 
+        gc.SetWorldArea(GameController.WorldArea.WarWorld);          // records the area; Init builds the explore map
+        gc.InitFloorBox();
+        RunTo(13f);
+        Assert.Equal(5, Assert.Single(FloorController.Instance().warFloorBoxs).GetID());
+
         gc.worldArea = GameController.WorldArea.AdventureWorld;      // no floors: min 0
         foreach (Transform t in AdventureFloorController.Instance().tranFloorLayer) Object.DestroyImmediate(t.gameObject);
         Assert.Equal(0, gc.GetLayerValue());
