@@ -83,6 +83,7 @@ public static class Scenes
         go.AddComponent<GameManager>();
         go.AddComponent<WorkerController>();
         go.AddComponent<GameStartUpManager>();
+        go.AddComponent<GameData_LuckDrop>();
 
         SoundController sound = go.AddComponent<SoundController>();
         sound.bgMusicSource = new GameObject("BGMusic").AddComponent<AudioSource>();
@@ -247,6 +248,7 @@ public static class Scenes
         ui.missionRequireListBox = BuildMissionRequireListBox(root);
         ui.giftPackageBox = BuildGiftPackageBox(root);
         BuildMissionListBox(ui, root);
+        BuildStoreList(ui, root);
         ui.workingTimeBox = BuildWorkingTimeBox(root);
         BuildBuyFloorBox(root);
         BuildDeleteBuildingBox(root);
@@ -508,6 +510,19 @@ public static class Scenes
         _ui.missionListRowObj = PlayerLoop.MakePrefab(self.gameObject);
     }
 
+    static void BuildStoreList(MainGame2DUI _ui, Transform _parent)
+    {
+        _ui.tranStoreList = Node("StoreList", _parent);
+        _ui.storeRows = new List<StoreRowObj>();
+
+        Transform self = Node("StoreRowObj", null);
+        StoreRowObj row = self.gameObject.AddComponent<StoreRowObj>();
+        row.mainBox = ResRow("MainBox", self);
+        row.btnSell = Btn("Sell", self);
+        row.txtSell = Font("Text", row.btnSell.transform);
+        _ui.storeRowObj = PlayerLoop.MakePrefab(self.gameObject);
+    }
+
     static WorkingTimeBox BuildWorkingTimeBox(Transform _parent)
     {
         Transform holder = Node("WorkingTimeBox", _parent);
@@ -552,7 +567,8 @@ public static class Scenes
         box.scrollRect = Node("ScrollView", box.tranSelf).gameObject.AddComponent<ScrollRect>();
         box.tranContent = Node("Content", box.scrollRect.transform);
         box.scrollRect.content = (RectTransform)box.tranContent;
-        box.sellDatas = new List<SellListData>();
+        // The sell list, filled as the editor's context menu did before the scene was saved.
+        box.InitSellListData();
         box.floorBoxObjs = new List<BuyFloorBoxObj>();
         box.buyFloorBoxObj = BuyFloorBoxPrefab("BuyFloorBoxObj");
         box.buyRandomFBObj = BuyFloorBoxPrefab("BuyRandomFBObj");

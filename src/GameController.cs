@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour
                 break;
             }
             iLoop++;
-            // After 61 checks it gives up; then iLoop is 61 and the actor and UI step is skipped.
+            // Gives up after the 61st check (iLoop 61); only then is the actor and UI step skipped.
             if (iLoop > 60)
             {
                 Debug.Log("<color=red>Init FloorBox TimeOut!!!</color>");
@@ -124,8 +124,8 @@ public class GameController : MonoBehaviour
         mainGame2DUI.SetLoadingBarMessage(GameText.getInstance().GetMessage(21));
         mainGame2DUI.GetGameMask().SetCloudSpeed(8);
         yield return new WaitForSeconds(0.25f);
-        // Loop exits that broke with iLoop at exactly 60 also count as a failure here.
-        if (iLoop < 60)
+        // Creation that ended by the 61st check (iLoop 60 or less) is a success.
+        if (iLoop <= 60)
         {
             InitActor();
             yield return new WaitForSeconds(1f);

@@ -48,6 +48,11 @@ public class MainGame2DUI : MonoBehaviour
     public GameObject missionListRowObj = null;
     public List<MissionListRowObj> missionRows = null;
 
+    [Header("StoreList")]
+    public Transform tranStoreList = null;
+    public GameObject storeRowObj = null;
+    public List<StoreRowObj> storeRows = null;
+
     [Header("Tilp")]
     public Transform tranTilpLayer = null;
     public GameObject tilpObj = null;
@@ -89,6 +94,7 @@ public class MainGame2DUI : MonoBehaviour
         actorInforBox.Init();
         missionBar.Init();
         missionRequireListBox.Init();
+        CreateStoreRows();
 
         UpdateSubInforBox(false);
         UpdateNewBuildingIcon();
@@ -283,6 +289,34 @@ public class MainGame2DUI : MonoBehaviour
     }
     #endregion
 
+    #region StoreList
+    //---------------------------
+    /// <summary>
+    /// One sell row per item the store shows (GameData_Item Display, as the store bar's drawer
+    /// lists them), with the count held.
+    /// </summary>
+    void CreateStoreRows()
+    {
+        foreach (StoreRowObj row in storeRows) Destroy(row.gameObject);
+        storeRows = new List<StoreRowObj>();
+
+        int itemEnumCount = System.Enum.GetNames(typeof(Item.ItemType)).Length;
+        for (int i = 0; i < itemEnumCount; i++)
+        {
+            if (GameData_Item.GetItemValue(i, GameData_Item.ItemDataEnum.Display) == -1) continue;
+
+            GameObject gObj = Instantiate(storeRowObj, Vector3.zero, Quaternion.identity) as GameObject;
+            gObj.transform.SetParent(tranStoreList);
+            gObj.transform.localScale = Vector3.one;
+            gObj.SetActive(true);
+
+            StoreRowObj row = gObj.GetComponent<StoreRowObj>();
+            row.Init(6000 + i, (long)StaticHelper.GetResourceTypeCount(6000 + i), true);
+            storeRows.Add(row);
+        }
+    }
+    #endregion
+
     #region Boxes
     //---------------------------
     public void ShowErrorMsgBox(string _msg, Sprite _sprite = null, ErrorMsgBox.OnActionEvent _yes = null, ErrorMsgBox.OnActionEvent _no = null, ErrorMsgBox.OnActionEvent _exit = null)
@@ -317,9 +351,16 @@ public class MainGame2DUI : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Refreshes the store bar and every store row's count from the profile. The flag has no effect.
+    /// </summary>
     public void UpdateALLStoreUICountValue(bool _flag)
     {
         storeBar.UpdateStoreCountValue();
+        foreach (StoreRowObj row in storeRows)
+        {
+            row.Init(row.mainBox.GetResType(), (long)StaticHelper.GetResourceTypeCount(row.mainBox.GetResType()), true);
+        }
     }
 
     public void HoldSelectStoreBox()

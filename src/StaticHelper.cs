@@ -174,7 +174,8 @@ public static class StaticHelper
     //---------------------------
     /// <summary>
     /// Adds coins; a negative value spends them. False, and nothing changed, when that would
-    /// leave fewer than 0. The flag has no effect.
+    /// leave fewer than 0. With the flag (the default) the main page's counters are refreshed and
+    /// the resource listeners told now; IconEmitter2DUI passes false and does both as its icons land.
     /// </summary>
     public static bool addUserProfileValue_Coin(double _value, bool _flag = true)
     {
@@ -182,12 +183,18 @@ public static class StaticHelper
         if (profile.userCoins + _value < 0) return false;
 
         profile.userCoins += _value;
+        if (_flag)
+        {
+            MainGame2DUI.Instance().UpdateActorInforBox(false);
+            GameStartUpManager.GetInstance().UpdateResourceListeners(ResourceType.Coins, profile.getUserCoins());
+        }
         return true;
     }
     //---------------------------
     /// <summary>
     /// Adds gems; a negative value spends them. False, and nothing changed, when that would
-    /// leave fewer than 0. The flag has no effect.
+    /// leave fewer than 0. With the flag (the default) the main page's counters are refreshed and
+    /// the resource listeners told now; IconEmitter2DUI passes false and does both as its icons land.
     /// </summary>
     public static bool addUserProfileValue_Gem(double _value, bool _flag = true)
     {
@@ -195,6 +202,11 @@ public static class StaticHelper
         if (profile.userDiamond + _value < 0) return false;
 
         profile.userDiamond += _value;
+        if (_flag)
+        {
+            MainGame2DUI.Instance().UpdateActorInforBox(false);
+            GameStartUpManager.GetInstance().UpdateResourceListeners(ResourceType.Gems, profile.getUserDiamond());
+        }
         return true;
     }
     //---------------------------

@@ -162,8 +162,8 @@ public class DataTests : EngineTest
         Assert.False(StaticHelper.UserProfileValue_UseCoin(600));
         Assert.True(StaticHelper.UserProfileValue_UseCoin(200));
         Assert.Equal(300, p.getUserCoins());
-        Assert.False(StaticHelper.addUserProfileValue_Gem(-25));
-        Assert.True(StaticHelper.addUserProfileValue_Gem(-20));
+        Assert.False(StaticHelper.addUserProfileValue_Gem(-25, false));
+        Assert.True(StaticHelper.addUserProfileValue_Gem(-20, false));
         Assert.Equal(0, p.getUserDiamond());
         Assert.False(StaticHelper.UseResourceType(-1, 0));
         Assert.False(StaticHelper.IsRescoureTypeCountMoreThat(-1, 1));

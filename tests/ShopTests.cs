@@ -13,7 +13,6 @@ public class ShopTests : EngineTest
     {
         StartGame();
         BuyFloorBox2DUI shop = Object.FindObjectOfType<BuyFloorBox2DUI>();
-        Assert.True(shop.InitSellListData());
         shop.Init(_filter);
         return shop;
     }
@@ -46,8 +45,12 @@ public class ShopTests : EngineTest
         RunTo(12.5f);
         Assert.Equal(Vector3.zero, shop.tranChild.localPosition);
 
+        double heard = 0;
+        GameStartUpManager.GetInstance().resourceListeners += (t, v) => heard = v;
         shop.ClickButton(shop.btnYes);
         Assert.Equal(400, Profile.getUserCoins());
+        Assert.Equal("400", UI.actorInforBox.txtCoin.GetText());
+        Assert.Equal(400, heard);
         Assert.Equal(Floor.FloorType.Floor1, Box(4).GetFloorType());
         Assert.Equal(1, Saved(4).floorID);
         Assert.Contains(Log, l => l.Contains("UserBuyData : Floor1"));
@@ -79,6 +82,7 @@ public class ShopTests : EngineTest
         Assert.True(shop.CanBuy());
         shop.ClickButton(shop.btnYes);
         Assert.Equal(15, Profile.getUserDiamond());
+        Assert.Equal("15", UI.actorInforBox.txtGem.GetText());
         Assert.Equal(Floor.FloorType.Floor3, Box(5).GetFloorType());
         Assert.False(Box(5).objLockMark.activeSelf);                         // the locked layer now has a floor
         Assert.Equal(3, Saved(5).floorID);

@@ -100,7 +100,11 @@ public class StartTests : EngineTest
     public void J2_FreshStartWithoutTutorial_ShowsFirstGiftBox()
     {
         PlayerPrefs.SetInt(TutorialController.PREFS_TUTORIAL_STEP, 3);
-        StartGame();
+        Scenes.Start();
+        RunTo(8f);
+        while (Time.time < 67.5f) { FloorController.Instance().isCreating = true; PlayerLoop.Step(); }
+        FloorController.Instance().isCreating = false;               // creation ends just before the 61st check
+        RunTo(72f);
         Assert.False(TutorialController.Instance().playing);
         Assert.True(UI.giftPackageBox.tranSelf.gameObject.activeSelf);
         Assert.Equal(0, UI.giftPackageBox.showedIndex);

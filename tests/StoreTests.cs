@@ -110,16 +110,9 @@ public class StoreTests : EngineTest
     public void J14_StoreRow_SellsOneUnitForOneCoin_NothingWhenNoneHeld()
     {
         StartGame();
-        StoreRowObj row = null;
-        Build(() =>
-        {
-            row = Add<StoreRowObj>("StoreRow");
-            row.btnSell = AddUI<Button>("Sell");
-            row.txtSell = AddUI<MainFont>("SellText");
-            row.mainBox = Object.Instantiate(UI.storeBar.itemObj).GetComponent<ResTypeAndValueRowObj>();
-        });
-        row.btnSell.gameObject.SetActive(false);
-        row.Init(6003, 2, true);
+        Assert.Equal(8, UI.storeRows.Count);                         // one per item the drawer lists
+        StoreRowObj row = UI.storeRows[3];
+        Assert.Equal(6003, row.mainBox.GetResType());
         Assert.True(row.btnSell.gameObject.activeSelf);
         Assert.Equal("Sell 1", row.txtSell.GetText());
         Assert.Equal("x2", row.mainBox.txtInfor.GetText());
@@ -132,6 +125,7 @@ public class StoreTests : EngineTest
         Assert.Equal(1d, (double)StaticHelper.GetUserItem(Item.ItemType._FOOD_APPLE_3));
         Assert.Equal(501d, UserProfileLoader.Load().userCoins);
         Assert.Equal("x1", UI.storeBar.GetStoreBox(1).txtValue.GetText());
+        Assert.Equal("x1", row.mainBox.txtInfor.GetText());
         TilpObj tip = UI.tranTilpLayer.GetComponentInChildren<TilpObj>();
         Assert.Equal("x1", tip.txtTilpMsg.GetText());
         Assert.Equal(IconLoader.GetResourceTypeIcon(1), tip.imgItem.sprite);

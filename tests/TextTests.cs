@@ -22,10 +22,9 @@ public class TextTests : EngineTest
     [Fact]
     public void LuckDropPrintsIdAndNumberPairs()
     {
-        GameData_LuckDrop drop = null;
-        Build(() => { drop = new GameObject("drop").AddComponent<GameData_LuckDrop>(); });
-        drop.PrintDropList();
-        Assert.Equal("1 : 20\r\n2 : 1\r\n6011 : 5\r\n6014 : 5\r\n6016 : 5\r\n", Assert.Single(Log));
+        StartGame();
+        Object.FindObjectOfType<GameData_LuckDrop>().PrintDropList();
+        Assert.Equal("1 : 20\r\n2 : 1\r\n6011 : 5\r\n6014 : 5\r\n6016 : 5\r\n", Log[Log.Count - 1]);
         Assert.Equal("1,20|2,1|6011,5|6014,5|6016,5", GameData_LuckDrop.GetDropList());
         NoExceptions();
     }
