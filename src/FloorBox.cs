@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// One floor of the tower: shows the floor and building saved in its floor box of the profile and
 /// runs the job of that building. A new job waits until all its workers have arrived; its timer
-/// then runs until the job's end time in the profile, and the floor box is finished. A job found
-/// in the profile (a saved game) starts its timer at once.
+/// then runs until the job's end time in the profile, and the floor box is finished (the finish
+/// is logged for the missions). A job found in the profile (a saved game) starts its timer at once.
 /// </summary>
 public class FloorBox : MonoBehaviour
 {
@@ -80,6 +80,8 @@ public class FloorBox : MonoBehaviour
 
     DataObject.UserFloorBox userFloorBox = null;
     IEnumerator ienumWorking = null;
+    // False for a saved job loaded past its end: its finish is not logged again.
+    bool logFinishWork = false;
 
     void OnEnable()
     {
@@ -150,6 +152,7 @@ public class FloorBox : MonoBehaviour
                 hasWorkData = true;
                 workingType = ActorWorker.WorkingType.Work_In_Building;
                 needWorkerCount = 0;
+                logFinishWork = MonkeyTimer.SubTimeYMDHms(_userFloorBox.getEndWorkTime()) < 0;
                 StartWaitFullWorkerToWorking();
             }
         }
@@ -215,6 +218,7 @@ public class FloorBox : MonoBehaviour
         workTime = _workTime;
         needWorkerCount = _workerCount;
         workingType = _type;
+        logFinishWork = _isWorking;
         startWorkTime = 0;
         endWorkTime = 0;
         startedWorkingTimer = false;
@@ -298,6 +302,7 @@ public class FloorBox : MonoBehaviour
         startedWorkingTimer = false;
         floorState = FloorState.FINISH;
         ienumWorking = null;
+        LogFinishWork();
     }
 
     /// <summary>
@@ -339,6 +344,18 @@ public class FloorBox : MonoBehaviour
         ReadWorkTime();
         startedWorkingTimer = false;
         floorState = FloorState.FINISH;
+        LogFinishWork();
+    }
+
+    /// <summary>
+    /// Logs the job's finish for the missions (FinishBuildingWork + building type), once a job.
+    /// </summary>
+    void LogFinishWork()
+    {
+        if (logFinishWork == false) return;
+
+        logFinishWork = false;
+        MissionListController.Instance().LogAction_WithAction((int)MissionListController.MissionActionType.FinishBuildingWork + buildingID, 1);
     }
 
     /// <summary>

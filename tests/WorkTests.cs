@@ -168,6 +168,7 @@ public class WorkTests : EngineTest
         Assert.Equal(4, (double)P.userDiamond);
         Assert.Equal(MonkeyTimer.GetTimeYMDHMSLong(), StaticHelper.GetFloorBox(2).endWorkTime);
         Assert.Equal(FloorBox.FloorState.FINISH, farm.GetFloorState());
+        Assert.True(StaticHelper.GetMission(5).getFinish()); // finish work logged on the speed-up
         Assert.Contains("UserBuyData : SpeedUp_Work", UnityAnalyticsManager.SentEvents);
         Open(2);
         Click();
