@@ -33,15 +33,16 @@ public static class GameData_MissionListData
 
     #region Data
     /// <summary>
-    /// id, the 12 values of MissionListDataEnum.
+    /// id, the 12 values of MissionListDataEnum. Each asks only what play advances: work started
+    /// (WorkingTimeBox) or finished (FloorBox), and buildings owned or their levels, counted live
+    /// at each log (a collected job that adds building experience logs 36000).
     /// </summary>
     public static ObscuredString MissionList =
-        "1,30001,30001,3,-1,-1,-1,-1,-1,-1,-1,1,6|" +
-        "2,31000,31000,2,-1,-1,-1,-1,-1,-1,-1,1,-1|" +
-        "3,2002,32002,2,-1,-1,-1,-1,-1,-1,-1,1,-1|" +
-        "4,2002,36002,2,1,-1,-1,-1,-1,-1,-1,1,-1|" +
-        "5,2002,40002,1,-1,44002,1,-1,-1,-1,-1,1,-1|" +
-        "6,6003,6003,5,-1,1,100,-1,2001,1,-1,0,-1";
+        "1,1,44001,3,-1,-1,-1,-1,-1,-1,-1,1,-1|" +
+        "2,2003,40003,1,-1,-1,-1,-1,-1,-1,-1,1,-1|" +
+        "3,2002,32002,1,-1,-1,-1,-1,-1,-1,-1,1,-1|" +
+        "4,2002,36002,2,1,-1,-1,-1,-1,-1,-1,0,-1|" +
+        "5,2002,40002,1,-1,44002,1,-1,-1,-1,-1,1,4";
     #endregion
 
     static GameData_Checker.DataTable missionTable = new GameData_Checker.DataTable("GameData_MissionListData.MissionList", 13, () => MissionList);

@@ -192,16 +192,16 @@ public class DataTests : EngineTest
     [Fact]
     public void MissionProgressFinishesAndShowsTheNext()
     {
-        Assert.False(StaticHelper.GetMission(6).getDisplay());
-        StaticHelper.UpdateMission(1, 0, 2);
-        Assert.False(StaticHelper.CheckMissionFinish(1));
-        StaticHelper.UpdateMission(1, 0, 1);
-        Assert.True(StaticHelper.CheckMissionFinish(1));
-        StaticHelper.FinishMission(1);
-        Assert.True(StaticHelper.GetMission(1).getFinish());
-        Assert.True(StaticHelper.GetMission(6).getDisplay());
-        // Building counts are live: two Farms are asked, one is owned.
-        Assert.False(StaticHelper.CheckMissionFinish(3));
+        Assert.False(StaticHelper.GetMission(4).getDisplay());
+        StaticHelper.UpdateMission(5, 0, 1);
+        Assert.False(StaticHelper.CheckMissionFinish(5));
+        StaticHelper.UpdateMission(5, 1, 1);
+        Assert.True(StaticHelper.CheckMissionFinish(5));
+        StaticHelper.FinishMission(5);
+        Assert.True(StaticHelper.GetMission(5).getFinish());
+        Assert.True(StaticHelper.GetMission(4).getDisplay());
+        // Building counts are live: one Farm is asked and owned, nothing logged.
+        Assert.True(StaticHelper.CheckMissionFinish(3));
     }
 
     [Fact]

@@ -10,49 +10,47 @@ public class MissionTests : EngineTest
     static MissionListController MLC { get { return MissionListController.Instance(); } }
     static DataObject.UserMission M(int _id) { return StaticHelper.GetMission(_id); }
 
-    /// <summary>Puts a building on a floor box in the profile and in the view.</summary>
-    static void SetBuilding(int _fbID, int _buildingID, int _level)
-    {
-        DataObject.UserFloorBox ufb = StaticHelper.GetFloorBox(_fbID);
-        ufb.floorID = 1;
-        ufb.buildingID = _buildingID;
-        ufb.level = _level;
-        FloorController.Instance().UpdateFloorBox(_fbID);
-    }
-
     static MissionListRowObj Row(string _name) { return UI.missionRows.Find(r => r.name == _name); }
 
     static Vector3 CameraAt() { RunTo(Time.time + 1f); return Camera.main.transform.position; }
 
     //---------------------------------------------------------------- J10
     [Fact]
-    public void J10_LogAction_AdvancesThenFinishes_WithPopUpSoundAndSave()
+    public void J10_WorkJobRunsToItsEnd_FinishesMission_WithPopUpSoundAndSave()
     {
         StartGame();
-        MLC.LogAction_WithAction(1, 2);                              // clean stone 30001, needs 3
-        Assert.Equal(new List<long> { 2, 0, 0 }, M(1).progress);
-        Assert.False(M(1).getFinish());
-        MissionBoxObj box1 = UI.missionBar.missionBoxs.Find(b => b.missionID == 1);
-        Assert.False(box1.imgNew.gameObject.activeSelf);
-        Assert.False(UI.missionBar.tranPopUp.gameObject.activeSelf);
+        GameManager.Instance().SetSelectionActiveFloorBox(FloorController.Instance().GetFloorBox(2));
+        UI.ShowFuncationBox_WorkingBox(true);
+        UI.workingTimeBox.ButtonClick(UI.workingTimeBox.btnStart);  // start work on the farm (40002)
+        Assert.Equal(new List<long> { 1, 0, 0 }, M(5).progress);
+        Assert.False(M(5).getFinish());
+        Assert.False(UI.missionBar.missionBoxs.Find(b => b.missionID == 5).imgNew.gameObject.activeSelf);
 
-        MLC.LogAction_WithAction(1, 1);
-        Assert.True(M(1).getFinish());
-        Assert.True(M(6).getDisplay());                              // next mission shown
-        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, UI.missionBar.missionBoxs.ConvertAll(b => b.missionID));
-        Assert.True(UI.missionBar.missionBoxs[0].imgFinish.gameObject.activeSelf);
-        Assert.True(UI.missionBar.missionBoxs[5].imgNew.gameObject.activeSelf);
+        RunTo(16f);                                                  // workers arrived, timer runs
+        UnbiasedTime.Away = System.TimeSpan.FromSeconds(60);        // the job's end passes: 44002
+        RunTo(16.2f);
+        Assert.Equal(new List<long> { 1, 1, 0 }, M(5).progress);
+        Assert.True(M(5).getFinish());
+        Assert.True(M(4).getDisplay());                              // next mission shown
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, UI.missionBar.missionBoxs.ConvertAll(b => b.missionID));
+        Assert.True(UI.missionBar.missionBoxs[4].imgFinish.gameObject.activeSelf);
+        Assert.True(UI.missionBar.missionBoxs[3].imgNew.gameObject.activeSelf);
         Assert.True(UI.missionBar.tranPopUp.gameObject.activeSelf);
-        Assert.Equal(1, UI.missionBar.popUpBox.missionID);
+        Assert.Equal(5, UI.missionBar.popUpBox.missionID);
         Assert.Equal("CompleteTask", SoundController.Instance().soundSource.clip.name);
         string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserProfile.json"));
         Assert.Contains("\"finish\":true", saved);
-        Assert.Equal(new List<long> { 3, 0, 0 }, DataLoader.UserProfileLoader.Load().getUserMission()[1].progress);
+        Assert.Equal(new List<long> { 1, 1, 0 }, DataLoader.UserProfileLoader.Load().getUserMission()[5].progress);
 
-        MLC.LogAction_WithAction(1, 5);                              // finished: no more counting
-        Assert.Equal(3, M(1).progress[0]);
+        MLC.LogAction_WithAction(14002, 5);                          // finished: no more counting
+        Assert.Equal(1, M(5).progress[1]);
         RunTo(Time.time + 3.1f);
         Assert.False(UI.missionBar.tranPopUp.gameObject.activeSelf);
+        M(5).finish = false;                                         // slot 2 could count again
+        GameController.Instance().ReInit();                          // the saved finished job is loaded: not logged again
+        RunTo(Time.time + 3f);
+        Assert.Equal(FloorBox.FloorState.FINISH, FloorController.Instance().GetFloorBox(2).GetFloorState());
+        Assert.Equal(1, M(5).progress[1]);
         NoExceptions();
     }
 
@@ -60,10 +58,11 @@ public class MissionTests : EngineTest
     public void J10_LogAction_SlotsHiddenMissions_FirstPopUp_AndTestChecking()
     {
         StartGame();
-        MLC.LogAction_WithItem(3, 5);                                // 6003 belongs to hidden mission 6
-        MLC.LogAction_WithBuilding(1, 1);
-        MLC.LogAction(1, 100);
-        Assert.Equal(new List<long> { 0, 0, 0 }, M(6).progress);
+        MLC.LogAction_WithAction(10003, 1);                          // start work lumber camp: mission 2
+        Assert.True(M(2).getFinish() && M(3).getFinish());          // and mission 3's farm, counted live
+        Assert.Equal(2, UI.missionBar.popUpBox.missionID);           // the first of the two
+        MLC.LogAction(36002, 1);                                     // 36002 belongs to hidden mission 4
+        Assert.Equal(new List<long> { 0, 0, 0 }, M(4).progress);
 
         MLC.LogAction_WithAction(14002, 1);                          // finish work farm: slot 2 of mission 5
         Assert.Equal(new List<long> { 0, 1, 0 }, M(5).progress);
@@ -72,12 +71,7 @@ public class MissionTests : EngineTest
         Assert.True(M(5).getFinish());
         Assert.Equal(5, UI.missionBar.popUpBox.missionID);
 
-        SetBuilding(5, 2, 1);                                        // a second farm meets mission 3 (live count)
-        MLC.LogAction_WithAction(1000, 2);                           // unlock layer: mission 2
-        Assert.True(M(2).getFinish() && M(3).getFinish());
-        Assert.Equal(2, UI.missionBar.popUpBox.missionID);           // the first of the two
-
-        StaticHelper.GetFloorBox(2).level = 2;                      // upgrade farm: mission 4 met, nothing logged
+        StaticHelper.GetFloorBox(2).level = 2;                      // upgrade farm: mission 4 (shown) met, nothing logged
         Assert.False(M(4).getFinish());
         MLC.Test_CallMissionChecking();
         Assert.True(M(4).getFinish());
@@ -138,8 +132,8 @@ public class MissionTests : EngineTest
         Assert.Equal(new[] { Building.BuildingType.Warehouse }, UI.mainBuildingBox.buildingBoxObjs.ConvertAll(b => b.buildingType));
 
         UI.ShowMissionListBox();
-        MissionListRowObj stone = Row("1_0");
-        stone.ButtonClick(stone.btnSearch);                          // nothing found: the list stays
+        MissionListRowObj farm = Row("5_0");
+        farm.ButtonClick(farm.btnSearch);                            // farm past level 1: the list stays
         Assert.True(UI.tranMissionListBox.gameObject.activeSelf);
         NoExceptions();
     }
@@ -149,37 +143,31 @@ public class MissionTests : EngineTest
     public void J12_MissionList_RowsPerBand_AndBoxes()
     {
         StartGame();
-        MLC.LogAction_WithAction(1, 1);
         UI.ShowMissionListBox();
         string[] texts = UI.missionRows.ConvertAll(r => r.txtMsg.GetText()).ToArray();
-        Assert.Equal(new[] { " Clean stones : 1/3", "Unlock layer 2", "Build Farm : 1/2", "Upgrade Farm to Lv.2 : 0/1",
-            "Start work : Farm", "Finish work : Farm" }, texts);
-        Assert.Equal(new[] { true, true, false, true, true, true }, UI.missionRows.ConvertAll(r => r.btnSearch.gameObject.activeSelf).ToArray());
-        Assert.DoesNotContain(UI.missionRows, r => r.IsFinish() || r.imgFinish.gameObject.activeSelf);
-
-        SetBuilding(5, 2, 2);                                        // a second farm at level 2: live counts
-        MLC.LogAction_WithAction(1, 2);                              // mission 1 done, mission 6 shown
-        Assert.True(UI.tranMissionListBox.gameObject.activeSelf);    // list refreshed with the bar
-        MissionListRowObj build = Row("3_0");
-        Assert.Equal("Build Farm : 2/2", build.txtMsg.GetText());
-        Assert.True(build.IsFinish());
-        Assert.False(build.btnSearch.gameObject.activeSelf);
-        Assert.True(build.imgFinish.gameObject.activeSelf);
+        Assert.Equal(new[] { "Finish work : House", "Start work : Lumber Camp", "Build Farm : 1/1", "Start work : Farm", "Finish work : Farm" }, texts);
+        Assert.Equal(new[] { true, true, false, true, true }, UI.missionRows.ConvertAll(r => r.btnSearch.gameObject.activeSelf).ToArray());
+        Assert.Equal(new[] { false, false, true, false, false }, UI.missionRows.ConvertAll(r => r.IsFinish() && r.imgFinish.gameObject.activeSelf).ToArray());
+        MissionListRowObj build = Row("3_0");                        // the farm owned, counted live
         Assert.Same(build.sprFinishBG, build.imgBG.sprite);
-        Assert.Equal("Upgrade Farm to Lv.2 : 1/1", Row("4_0").txtMsg.GetText());
-        Assert.Equal("Collect Apple : 0/5", Row("6_0").txtMsg.GetText());
-        Assert.Equal("Collect Coins : 0/100", Row("6_1").txtMsg.GetText());
-        Assert.Equal("Build House : 0/1", Row("6_2").txtMsg.GetText());
+
+        MLC.LogAction_WithAction(10002, 1);
+        MLC.LogAction_WithAction(14002, 1);                          // mission 5 done, mission 4 shown
+        Assert.True(UI.tranMissionListBox.gameObject.activeSelf);    // list refreshed with the bar
+        Assert.Equal("Upgrade Farm to Lv.2 : 0/1", Row("4_0").txtMsg.GetText());
+        MissionListRowObj row = Row("1_0");                          // bands the table doesn't ask
+        Assert.Equal(new[] { " Clean stones : 2/3", "Unlock layer 3", "Collect Apple : 2/3", "Collect Coins : 2/3", "Build House : 2/3", "Build Farm : 1/3" },
+            System.Array.ConvertAll(new[] { 30001, 31000, 6003, 1, 2001, 32002 }, b => { row.Init(b, 2, 3, -1); return row.txtMsg.GetText(); }));
+        Assert.False(row.btnSearch.gameObject.activeSelf);           // building count: no search
 
         List<MissionBoxObj> boxs = UI.missionBar.missionBoxs;
-        Assert.Equal("30001", boxs[0].imgIcon.sprite.name);
-        Assert.Equal(Vector3.one, boxs[0].imgIcon.transform.localScale);          // action icon
+        Assert.Equal("1", boxs[0].imgIcon.sprite.name);
+        Assert.Equal(Vector3.one, boxs[0].imgIcon.transform.localScale);          // coins icon
         Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), boxs[2].imgIcon.transform.localScale);   // building icon
-        Assert.Equal(Vector3.one, boxs[5].imgIcon.transform.localScale);          // item icon
         PlayerLoop.Step();
-        Assert.InRange(boxs[5].tranChild.localScale.x, 0f, 0.1f);                 // Show grows from 0
+        Assert.InRange(boxs[3].tranChild.localScale.x, 0f, 0.1f);                 // Show grows from 0
         RunTo(Time.time + 1.1f);
-        Assert.Equal(Vector3.one, boxs[5].tranChild.localScale);                  // Show tween done
+        Assert.Equal(Vector3.one, boxs[3].tranChild.localScale);                  // Show tween done
         NoExceptions();
     }
 
