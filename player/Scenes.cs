@@ -135,7 +135,7 @@ public static class Scenes
         floorBox.building = building.AddComponent<Building>();
         floorBox.sprBuilding = building.AddComponent<SpriteRenderer>();
 
-        floorBox.txtLevel = Child("Level", go.transform).gameObject.AddComponent<MainFont>();
+        floorBox.txtLevel = Font("Level", go.transform);
         floorBox.tranSitPoint = Child("SitPoint", go.transform);
         floorBox.tranSitPoint.localPosition = new Vector3(0f, -0.5f, 0f);
         floorBox.objLockMark = Child("LockMark", go.transform, false).gameObject;

@@ -56,9 +56,6 @@ public class FloorBox : MonoBehaviour
     // Shown while the floor box is held (it already has the floor being bought).
     public GameObject objHoldMark = null;
 
-    [Header("Buy")]
-    public BuyFloorBox2DUI buyFloorBox2DUI = null;
-
     [Header("State")]
     public int floorBoxID = -1;
     public Floor.FloorType floorType = Floor.FloorType.FloorNULL;
@@ -69,9 +66,6 @@ public class FloorBox : MonoBehaviour
     public bool isHold = false;
 
     [Header("Work")]
-    public bool hasWorkData = false;
-    public ActorWorker.WorkingType workingType = ActorWorker.WorkingType.NULL;
-    public int workTime = 0;
     public int needWorkerCount = 0;
     public long startWorkTime = 0;
     public long endWorkTime = 0;
@@ -113,11 +107,7 @@ public class FloorBox : MonoBehaviour
             if (isHold) return;
 
             gm.SetSelectionActiveFloorBox(this);
-            if (buyFloorBox2DUI == null)
-            {
-                buyFloorBox2DUI = FindObjectOfType<BuyFloorBox2DUI>();
-            }
-            buyFloorBox2DUI.ShowConfirmBox();
+            FindObjectOfType<BuyFloorBox2DUI>().ShowConfirmBox();
         }
         else if (gm.HadState() == false)
         {
@@ -149,8 +139,6 @@ public class FloorBox : MonoBehaviour
             {
                 // The saved job's workers were at work when it was saved; ActorController puts
                 // them back, so the timer does not wait for them.
-                hasWorkData = true;
-                workingType = ActorWorker.WorkingType.Work_In_Building;
                 needWorkerCount = 0;
                 logFinishWork = MonkeyTimer.SubTimeYMDHms(_userFloorBox.getEndWorkTime()) < 0;
                 StartWaitFullWorkerToWorking();
@@ -170,18 +158,9 @@ public class FloorBox : MonoBehaviour
         floorType = _type;
 
         bool hasFloor = IsUnLock();
-        if (sprFloor != null)
-        {
-            sprFloor.sprite = hasFloor ? IconLoader.GetFloorIcon(_type) : null;
-        }
-        if (floor != null)
-        {
-            floor.gameObject.SetActive(hasFloor);
-        }
-        if (objLockMark != null)
-        {
-            objLockMark.SetActive(!hasFloor);
-        }
+        sprFloor.sprite = hasFloor ? IconLoader.GetFloorIcon(_type) : null;
+        floor.gameObject.SetActive(hasFloor);
+        objLockMark.SetActive(!hasFloor);
     }
 
     /// <summary>
@@ -191,10 +170,7 @@ public class FloorBox : MonoBehaviour
     {
         buildingLevel = _level;
 
-        if (txtLevel != null)
-        {
-            txtLevel.SetText(HasBuilding() ? string.Format("{0} {1}", GameText.getInstance().GetOther(3), _level) : string.Empty);
-        }
+        txtLevel.SetText(HasBuilding() ? string.Format("{0} {1}", GameText.getInstance().GetOther(3), _level) : string.Empty);
     }
 
     /// <summary>
@@ -203,10 +179,7 @@ public class FloorBox : MonoBehaviour
     public void SetHold(bool _hold)
     {
         isHold = _hold;
-        if (objHoldMark != null)
-        {
-            objHoldMark.SetActive(_hold);
-        }
+        objHoldMark.SetActive(_hold);
     }
     //---------------------------
     /// <summary>
@@ -214,10 +187,7 @@ public class FloorBox : MonoBehaviour
     /// </summary>
     public void InitWorkingData(bool _isWorking, int _workTime, int _workerCount, ActorWorker.WorkingType _type)
     {
-        hasWorkData = _isWorking;
-        workTime = _workTime;
         needWorkerCount = _workerCount;
-        workingType = _type;
         logFinishWork = _isWorking;
         startWorkTime = 0;
         endWorkTime = 0;
@@ -374,10 +344,7 @@ public class FloorBox : MonoBehaviour
         bool released = workers.Count > 0;
         workers.Clear();
 
-        if (userFloorBox != null)
-        {
-            userFloorBox.clearUserWorker();
-        }
+        userFloorBox.clearUserWorker();
 
         // Actors whose building was sold while they worked leave once they are free.
         if (released)
@@ -445,7 +412,7 @@ public class FloorBox : MonoBehaviour
     /// </summary>
     public Transform GetSitPoint()
     {
-        return tranSitPoint != null ? tranSitPoint : transform;
+        return tranSitPoint;
     }
 
     /// <summary>
@@ -490,18 +457,12 @@ public class FloorBox : MonoBehaviour
         buildingID = _buildingID;
 
         bool hasBuilding = HasBuilding();
-        if (building != null)
+        building.gameObject.SetActive(hasBuilding);
+        if (hasBuilding)
         {
-            building.gameObject.SetActive(hasBuilding);
-            if (hasBuilding)
-            {
-                building.buildingType = (Building.BuildingType)_buildingID;
-            }
+            building.buildingType = (Building.BuildingType)_buildingID;
         }
-        if (sprBuilding != null)
-        {
-            sprBuilding.sprite = hasBuilding ? IconLoader.GetBuildingIcon((Building.BuildingType)_buildingID) : null;
-        }
+        sprBuilding.sprite = hasBuilding ? IconLoader.GetBuildingIcon((Building.BuildingType)_buildingID) : null;
 
         floorBoxType = hasBuilding
             ? (FloorBoxType)GameData_Building.GetBuildingValue((Building.BuildingType)_buildingID, GameData_Building.BuildingDataEnum.FloorBoxType)
@@ -510,8 +471,6 @@ public class FloorBox : MonoBehaviour
 
     void ReadWorkTime()
     {
-        if (userFloorBox == null) return;
-
         startWorkTime = userFloorBox.getStartWorkTime();
         endWorkTime = userFloorBox.getEndWorkTime();
     }
@@ -524,9 +483,6 @@ public class FloorBox : MonoBehaviour
             ienumWorking = null;
         }
 
-        hasWorkData = false;
-        workingType = ActorWorker.WorkingType.NULL;
-        workTime = 0;
         needWorkerCount = 0;
         startWorkTime = 0;
         endWorkTime = 0;

@@ -12,9 +12,7 @@ public class DataTests : EngineTest
 {
     static MainFont Font(Transform parent)
     {
-        var font = GameObject.CreateUI("txt").AddComponent<MainFont>();
-        font.transform.SetParent(parent, false);
-        return font;
+        return Child<Text>(parent).gameObject.AddComponent<MainFont>();
     }
     static T Child<T>(Transform parent) where T : Component
     {

@@ -260,7 +260,7 @@ public class SceneryTests : EngineTest
         {
             t = Add<TestMessage2DUI>("TestMessage");
             t.tranSelf = new GameObject("Panel").transform; t.tranSelf.gameObject.SetActive(false);
-            t.txtMsg = AddUI<MainFont>("Msg");
+            t.txtMsg = AddUI<UnityEngine.UI.Text>("Msg").gameObject.AddComponent<MainFont>();
         });
         Debug.Log("a");
         Assert.Equal("a\r\n", t.txtMsg.GetText());                          // "Init LogMessage..." came before listening
