@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class ActorController : MonoBehaviour
 {
-    static ActorController x = null;
+    static ActorController actorController = null;
 
     [Header("Actor")]
     public GameObject actorObj = null;
@@ -29,12 +29,12 @@ public class ActorController : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        actorController = this;
     }
 
     public static ActorController Instance()
     {
-        return x;
+        return actorController;
     }
     //---------------------------
     /// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Adventure2DUI : MonoBehaviour
 {
-    static Adventure2DUI x = null;
+    static Adventure2DUI adventure2DUI = null;
 
     [Header("UI")]
     public Transform tranAdventureUI = null;
@@ -13,12 +13,12 @@ public class Adventure2DUI : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        adventure2DUI = this;
     }
 
     public static Adventure2DUI Instance()
     {
-        return x;
+        return adventure2DUI;
     }
     //---------------------------
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AdventureBattleController : MonoBehaviour
 {
-    static AdventureBattleController x = null;
+    static AdventureBattleController adventureBattleController = null;
 
     [Header("Layer")]
     public Transform tranContent = null;
@@ -17,12 +17,12 @@ public class AdventureBattleController : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        adventureBattleController = this;
     }
 
     public static AdventureBattleController Instance()
     {
-        return x;
+        return adventureBattleController;
     }
     //---------------------------
     public void Show(bool _show)

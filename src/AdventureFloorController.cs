@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AdventureFloorController : MonoBehaviour
 {
-    static AdventureFloorController x = null;
+    static AdventureFloorController adventureFloorController = null;
 
     [Header("Layer")]
     public Transform tranContent = null;
@@ -13,12 +13,12 @@ public class AdventureFloorController : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        adventureFloorController = this;
     }
 
     public static AdventureFloorController Instance()
     {
-        return x;
+        return adventureFloorController;
     }
     //---------------------------
     /// <summary>

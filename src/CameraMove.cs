@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CameraMove : MonoBehaviour
 {
-    static CameraMove x = null;
+    static CameraMove cameraMove = null;
 
     [Header("Camera")]
     public Camera mainCamera = null;
@@ -35,12 +35,12 @@ public class CameraMove : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        cameraMove = this;
     }
 
     public static CameraMove Instance()
     {
-        return x;
+        return cameraMove;
     }
     //---------------------------
     /// <summary>

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class FloorController : MonoBehaviour
 {
-    static FloorController x = null;
+    static FloorController floorController = null;
 
     [Header("FloorBox")]
     public GameObject floorBoxObj = null;
@@ -28,12 +28,12 @@ public class FloorController : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        floorController = this;
     }
 
     public static FloorController Instance()
     {
-        return x;
+        return floorController;
     }
     //---------------------------
     /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GameManager : MonoBehaviour
 {
-    static GameManager x = null;
+    static GameManager gameManager = null;
 
     /// <summary>
     /// NULL is the normal play state; any other value is a mode that changes what taps do.
@@ -28,12 +28,12 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        gameManager = this;
     }
 
     public static GameManager Instance()
     {
-        return x;
+        return gameManager;
     }
     //---------------------------
     public void SetState(State _state)

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class MainGame2DUI : MonoBehaviour
 {
-    static MainGame2DUI x = null;
+    static MainGame2DUI mainGame2DUI = null;
 
     [Header("MainPage")]
     public Transform tranMainPage = null;
@@ -67,12 +67,12 @@ public class MainGame2DUI : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        mainGame2DUI = this;
     }
 
     public static MainGame2DUI Instance()
     {
-        return x;
+        return mainGame2DUI;
     }
 
     void Start()

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SoundController : MonoBehaviour
 {
-    static SoundController x = null;
+    static SoundController soundController = null;
 
     public const string PREFS_PLAY_BG_MUSIC = "PLAY_BG_MUSIC";
     public const string PREFS_PLAY_SOUND = "PLAY_SOUND";
@@ -54,7 +54,7 @@ public class SoundController : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        soundController = this;
 
         playBGMusic = PlayerPrefs.GetInt(PREFS_PLAY_BG_MUSIC, 1) == 1;
         playSound = PlayerPrefs.GetInt(PREFS_PLAY_SOUND, 1) == 1;
@@ -62,7 +62,7 @@ public class SoundController : MonoBehaviour
 
     public static SoundController Instance()
     {
-        return x;
+        return soundController;
     }
     //---------------------------
     /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class TutorialController : MonoBehaviour
 {
-    static TutorialController x = null;
+    static TutorialController tutorialController = null;
 
     public const string PREFS_TUTORIAL_STEP = "TUTORIAL_STEP";
 
@@ -21,12 +21,12 @@ public class TutorialController : MonoBehaviour
 
     void Awake()
     {
-        x = this;
+        tutorialController = this;
     }
 
     public static TutorialController Instance()
     {
-        return x;
+        return tutorialController;
     }
     //---------------------------
     /// <summary>

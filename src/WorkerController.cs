@@ -5,15 +5,15 @@ using UnityEngine;
 /// </summary>
 public class WorkerController : MonoBehaviour
 {
-    static WorkerController x = null;
+    static WorkerController workerController = null;
 
     void Awake()
     {
-        x = this;
+        workerController = this;
     }
 
     public static WorkerController Instance()
     {
-        return x;
+        return workerController;
     }
 }
