@@ -143,7 +143,7 @@ public class BattleTests : EngineTest
         g.Clear();
         PlayerLoop.Step();
         Assert.Empty(g.Man_List);
-        Assert.Empty(g.Army.GetComponentsInChildren<BattleManScript>(true));
+        Assert.Empty(g.Army.gameObject.GetComponentsInChildren<BattleManScript>(true));
         NoExceptions();
     }
 

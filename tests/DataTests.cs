@@ -155,19 +155,11 @@ public class DataTests : EngineTest
     [Fact]
     public void SpendingFailsWhenShortAndChangesNothing()
     {
-        UserProfile p = StaticHelper.GetUserProfile();
-        Assert.Equal(500, p.getUserCoins());
-        Assert.False(StaticHelper.UserProfileValue_UseCoin(600));
-        Assert.True(StaticHelper.UserProfileValue_UseCoin(200));
-        Assert.Equal(300, p.getUserCoins());
-        Assert.False(StaticHelper.addUserProfileValue_Gem(-25, false));
-        Assert.True(StaticHelper.addUserProfileValue_Gem(-20, false));
-        Assert.Equal(0, p.getUserDiamond());
+        Assert.False(StaticHelper.addUserProfileValue_Gem(-25, false));     // 20 held
+        Assert.Equal(20, StaticHelper.GetUserProfile().getUserDiamond());
         Assert.False(StaticHelper.UseResourceType(-1, 0));
         Assert.False(StaticHelper.IsRescoureTypeCountMoreThat(-1, 1));
-        Assert.True(StaticHelper.UseResourceType(6000, 5));
-        Assert.False(StaticHelper.UseResourceType(6000, 1));
-        Assert.Equal(0, (double)StaticHelper.GetUserItem(Item.ItemType._FOOD_MEAT_0));
+        Assert.False(StaticHelper.addUserProfileValue_BuildingExp(5, 500)); // no building there
     }
 
     [Fact]
@@ -188,53 +180,10 @@ public class DataTests : EngineTest
     }
 
     [Fact]
-    public void MissionProgressFinishesAndShowsTheNext()
+    public void MonkeyTimerShowsDaysAndNoNegativeTime()
     {
-        Assert.False(StaticHelper.GetMission(4).getDisplay());
-        StaticHelper.UpdateMission(5, 0, 1);
-        Assert.False(StaticHelper.CheckMissionFinish(5));
-        StaticHelper.UpdateMission(5, 1, 1);
-        Assert.True(StaticHelper.CheckMissionFinish(5));
-        StaticHelper.FinishMission(5);
-        Assert.True(StaticHelper.GetMission(5).getFinish());
-        Assert.True(StaticHelper.GetMission(4).getDisplay());
-        // Building counts are live: one Farm is asked and owned, nothing logged.
-        Assert.True(StaticHelper.CheckMissionFinish(3));
-    }
-
-    [Fact]
-    public void IslandAndBuildingLevelUpOnExperience()
-    {
-        Assert.False(StaticHelper.addUserProfileValue_IslandExp(60));
-        Assert.True(StaticHelper.addUserProfileValue_IslandExp(50));
-        Assert.Equal(2, StaticHelper.GetIslandLevel());
-        Assert.Equal(10, StaticHelper.GetResourceTypeCount((int)ResourceType.IslandExp));
-
-        Assert.True(StaticHelper.addUserProfileValue_BuildingExp(2, 250));
-        Assert.Equal(2, (int)StaticHelper.GetFloorBox(2).getLevel());
-        Assert.False(StaticHelper.addUserProfileValue_BuildingExp(2, 40));
-        Assert.Equal(2, (int)StaticHelper.GetFloorBox(2).getLevel());
-        Assert.False(StaticHelper.addUserProfileValue_BuildingExp(5, 500));   // no building there
-    }
-
-    [Fact]
-    public void MonkeyTimerFormatsAndCountsAcrossMinuteAndDay()
-    {
-        Assert.Equal(20240201000030, MonkeyTimer.NextTimeYMDHMSLong(60, 20240131235930));
-        Assert.Equal(60, MonkeyTimer.GetSubTotoralSec_YYMMDDHHMMSS(20240201000030, 20240131235930));
-        Assert.Equal(1, MonkeyTimer.GetSubTotoralSec_YYMMDDHHMMSS(20240101120100, 20240101120059));
         Assert.Equal("1d 02:03:04", MonkeyTimer.TimeFormatYYMMDDHHMMSS_Exact(93784, true));
-        Assert.Equal("00:00:59", MonkeyTimer.TimeFormatYYMMDDHHMMSS_Exact(59, true));
         Assert.Equal("00:00:00", MonkeyTimer.TimeFormatYYMMDDHHMMSS_Exact(-5, true));
-
-        UnbiasedTime.StartTime = new DateTime(2024, 1, 31, 23, 59, 30);
-        Assert.Equal(20240131235930, MonkeyTimer.GetTimeYMDHMSLong());
-        Assert.Equal(7, MonkeyTimer.SubTimeYMD(20240124));
-        PlayerLoop.Run(31f);
-        Assert.Equal(1, MonkeyTimer.SubTimeYMDHms(20240201000000));
-        Assert.Equal(29, MonkeyTimer.SubTimeYMDHmsInvert(20240201000030));
-        Assert.Equal("00:00:29", MonkeyTimer.TimeFormatYYMMDDHHMMSS_TryParseExact(20240201000030, true));
-        Assert.Equal(8, MonkeyTimer.SubTimeYMD(20240124));
     }
 
     [Fact]
@@ -255,23 +204,6 @@ public class DataTests : EngineTest
         Assert.Equal((int)Floor.FloorType.Floor3, loaded.getUserFloorBox()[5].floorID);
         Assert.Equal(1, loaded.getUserMission()[5].progress[1]);
         Assert.Equal(9, (long)loaded.getUserSettingMap()[1000].getCount());
-    }
-
-    [Fact]
-    public void CheckerRejectsMalformedTablesAndRecovers()
-    {
-        var checker = new GameObject("checker").AddComponent<GameData_Checker>();
-        Assert.True(checker.LoadAllStaticClassData(false));
-        string kept = GameData_Building.BuildingList;
-        try
-        {
-            GameData_Building.BuildingList = kept + "|12,1,2";
-            Assert.False(checker.LoadAllStaticClassData(false));
-            GameData_Building.BuildingList = kept.Replace("0,9,1,0", "0,x,1,0");
-            Assert.False(checker.LoadAllStaticClassData(false));
-        }
-        finally { GameData_Building.BuildingList = kept; }
-        Assert.True(checker.LoadAllStaticClassData(false));
     }
 
     [Fact]

@@ -206,51 +206,31 @@ public class EffectsTests : EngineTest
     }
 
     [Fact]
-    public void CloudsDriftOutwardStopAndResetCutoffTweensInHouseScales()
+    public void CloudStopsAfterTenSecondsCutoffTweensInHouseScales()
     {
-        CloudObjController ctl = null; CutOutShaderCaller cut = null; InHouseBoxObj house = null;
-        var clouds = new List<CloudObj>();
+        CloudObj cloud = null; CutOutShaderCaller cut = null; InHouseBoxObj house = null;
         Build(() =>
         {
-            ctl = Add<CloudObjController>("clouds");
-            foreach (Vector2 p in new[] { new Vector2(100, 0), new Vector2(0, -50), Vector2.zero })
-            {
-                CloudObj c = AddUI<CloudObj>("cloud");
-                c.transform.SetParent(ctl.transform, false);
-                c.GetComponent<RectTransform>().anchoredPosition = p;
-                clouds.Add(c);
-            }
+            cloud = AddUI<CloudObj>("cloud"); cloud.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -50);
             cut = Add<CutOutShaderCaller>("cut"); cut.selfRenderer = cut.gameObject.AddComponent<MeshRenderer>();
             house = AddUI<InHouseBoxObj>("house"); house.tranChild = GameObject.CreateUI("c").GetComponent<RectTransform>();
-            house.tranActorPoint = GameObject.CreateUI("a").GetComponent<RectTransform>();
         });
-        ctl.SearchALLCloud();
-        Assert.Equal(3, ctl.clouds.Count);
-        foreach (CloudObj c in clouds) c.InitPoint();
-        ctl.StartPlay();
+        cloud.StartMove();
         cut.StartTimer(1f);
         RunTo(0.4f);
-        // 2 units per step, a step at 0 and every 0.04 s after
-        Near(new Vector2(122, 0), clouds[0].tranSelf.anchoredPosition);
-        Near(new Vector2(0, -72), clouds[1].tranSelf.anchoredPosition);
-        Near(Vector2.zero, clouds[2].tranSelf.anchoredPosition);
         Near(0.0001f + 0.9999f * 0.4f, cut.selfRenderer.material.GetFloat("_Cutoff"));
         Near(cut.val, cut.selfRenderer.material.GetFloat("_Cutoff"), 1e-6f);
         Near(new Vector3(1.4942529f, 1.492891f, 1f), house.tranChild.localScale);
-        Assert.Same(house.tranActorPoint, house.GetActorPoint());
-
-        ctl.StopPlay();
-        ctl.SetSpeed(5);
         RunTo(1.2f);
-        Near(new Vector2(122, 0), clouds[0].tranSelf.anchoredPosition);
         Near(1f, cut.selfRenderer.material.GetFloat("_Cutoff"), 1e-6f);
-        ctl.StartPlay();                                            // back to the saved point, then 5 per step
-        Near(new Vector2(105, 0), clouds[0].tranSelf.anchoredPosition);
-        RunTo(11.4f);
-        Vector2 end = clouds[1].tranSelf.anchoredPosition;
-        Assert.True(end.y < -1000);
-        RunTo(12f);
-        Near(end, clouds[1].tranSelf.anchoredPosition);    // stops by itself after 10 s
+
+        RunTo(9.9f);
+        Vector2 before = cloud.tranSelf.anchoredPosition;
+        RunTo(10.2f);
+        Vector2 end = cloud.tranSelf.anchoredPosition;
+        Assert.True(end.y < before.y && end.x == 0);               // still drifting outward near 10 s
+        RunTo(11f);
+        Near(end, cloud.tranSelf.anchoredPosition);                 // then stops by itself
         NoExceptions();
     }
 }

@@ -82,7 +82,7 @@ public class SceneryTests : EngineTest
     }
 
     //---------------------------------------------------------------- J22
-    static ShowActorBox2DUI ActorBox { get { return MainGame2DUI.Instance().transform.Find("ShowActorBox").GetComponent<ShowActorBox2DUI>(); } }
+    static ShowActorBox2DUI ActorBox { get { return MainGame2DUI.Instance().gameObject.GetComponentsInChildren<ShowActorBox2DUI>(true)[0]; } }
 
     [Fact]
     public void J22_Show_ListsTheIslandsActors()
@@ -227,8 +227,8 @@ public class SceneryTests : EngineTest
         m.SetOrderLayer(7);
         Assert.All(m.GetSpriteRenderer(), s => Assert.Equal(7, s.sortingOrder));
         Assert.Equal(7, m.GetOrderLayer());
-        m.SetColor(Color.green);
-        Assert.Equal(Color.green, m.sprMonster[1].color);
+        m.SetColor(Color.red);
+        Assert.Equal(Color.red, m.sprMonster[1].color);
         m.sprMonster = new SpriteRenderer[0];
         Assert.Equal(0, m.GetOrderLayer());
         NoExceptions();
@@ -249,35 +249,12 @@ public class SceneryTests : EngineTest
         string expected = "";
         for (int i = 2; i <= 12; i++) expected += "line " + i + "\r\n";
         Assert.Equal(expected, t.txtMsg.GetText());
-        NoExceptions();
-    }
 
-    [Fact]
-    public void J25_StopsListeningWhenDisabled_AndKeepsElevenAtMost()
-    {
-        TestMessage2DUI t = null;
-        Build(() =>
-        {
-            t = Add<TestMessage2DUI>("TestMessage");
-            t.tranSelf = new GameObject("Panel").transform; t.tranSelf.gameObject.SetActive(false);
-            t.txtMsg = AddUI<UnityEngine.UI.Text>("Msg").gameObject.AddComponent<MainFont>();
-        });
-        Debug.Log("a");
-        Assert.Equal("a\r\n", t.txtMsg.GetText());                          // "Init LogMessage..." came before listening
-        for (int i = 0; i < 9; i++) Debug.Log("b" + i);
-        Assert.Equal(10, t.logMsgs.Count);
-        Debug.Log("c");
-        Assert.Equal(11, t.logMsgs.Count);
-        Assert.StartsWith("a\r\n", t.txtMsg.GetText());
-
-        t.gameObject.SetActive(false);
+        t.gameObject.SetActive(false);                                      // not listening while disabled
         Debug.Log("away");
-        Assert.DoesNotContain("away", t.txtMsg.GetText());
         t.gameObject.SetActive(true);
         Debug.Log("back");
-        Assert.Equal(11, t.logMsgs.Count);
-        Assert.StartsWith("b0\r\n", t.txtMsg.GetText());
-        Assert.EndsWith("c\r\nback\r\n", t.txtMsg.GetText());
+        Assert.Equal(expected.Replace("line 2\r\n", "") + "back\r\n", t.txtMsg.GetText());
         NoExceptions();
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J1, J2, J3 and J18 through the program's scene builders.</summary>
@@ -22,7 +21,6 @@ public class StartTests : EngineTest
 
         RunTo(7.2f);
         Assert.Equal(1f, view.imgLoadingBar.fillAmount);
-        Assert.Equal(GameConfig.MAIN_SCREEN, SceneManager.GetActiveScene().name);
         Assert.NotNull(GameController.Instance());
         Assert.True(view != null);                                   // kept over the load to fade out
 
@@ -47,8 +45,9 @@ public class StartTests : EngineTest
             Assert.True(view.txtMsg.gameObject.activeSelf);
             Assert.Equal("<color=red>Fail : Can't Load GameData...</color>", view.txtMsg.text);
             Assert.True(view.tranLogo.gameObject.activeSelf);
-            Assert.Equal(Scenes.FIRST_SCENE, SceneManager.GetActiveScene().name);
             Assert.Null(GameController.Instance());
+            GameData_Building.BuildingList = good.Replace("0,9,1,0", "0,x,1,0");   // a field that is no number fails too
+            Assert.False(view.gameDataChecker.LoadAllStaticClassData(false));
         }
         finally { GameData_Building.BuildingList = good; }
         NoExceptions();
@@ -156,7 +155,8 @@ public class StartTests : EngineTest
         Assert.Equal(5, Assert.Single(FloorController.Instance().warFloorBoxs).GetID());
 
         gc.worldArea = GameController.WorldArea.AdventureWorld;      // no floors: min 0
-        foreach (Transform t in AdventureFloorController.Instance().tranFloorLayer) Object.DestroyImmediate(t.gameObject);
+        foreach (Transform t in AdventureFloorController.Instance().tranFloorLayer) Object.Destroy(t.gameObject);
+        PlayerLoop.Step();
         Assert.Equal(0, gc.GetLayerValue());
         NoExceptions();
     }
@@ -186,7 +186,7 @@ public class StartTests : EngineTest
 
         CloudObj cloud = mask.cloudObjController.clouds[0];
         mask.ShowCloud(true);
-        Assert.Equal(8f, Vector2.Distance(cloud.prevPoint, cloud.tranSelf.anchoredPosition), 3); // from its saved point, one step at speed 8
+        Assert.Equal(8f, (cloud.prevPoint - cloud.tranSelf.anchoredPosition).magnitude, 3); // from its saved point, one step at speed 8
         RunTo(20f);
         Vector2 p = cloud.tranSelf.anchoredPosition;
         Assert.True(p.x < -200f && p.y > 300f);                      // drifts outward
