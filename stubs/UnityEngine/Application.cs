@@ -140,13 +140,11 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        internal static string activeSceneName = "";
 
         /// <summary>The host registers the code that builds a scene's objects under the scene's name.</summary>
         public static void RegisterScene(string name, Action builder) { builders[name] = builder; }
 
         /// <summary>Loads at the end of this frame: drops the objects not kept by DontDestroyOnLoad, then builds.</summary>
         public static void LoadScene(string sceneName) { PlayerLoop.pendingScene = sceneName; }
-        public static Scene GetActiveScene() { return new Scene(); }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component

@@ -115,9 +115,4 @@ namespace UnityEngine
             foreach (Transform child in go.transformValue.children) Collect(child.gameObject, includeInactive, list);
         }
     }
-
-    public struct Scene
-    {
-        public string name { get { return SceneManagement.SceneManager.activeSceneName; } }
-    }
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
             return c;
         }
 
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = Store(c); }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             if (x < 0 || y < 0 || x + blockWidth > w || y + blockHeight > h) throw new ArgumentException("Texture rectangle is out of bounds");

@@ -36,7 +36,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             PlayerLoop.QueueDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -40,17 +40,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        public Transform Find(string n)
-        {
-            foreach (Transform c in children) if (c.name == n) return c;
-            int slash = n.IndexOf('/');
-            if (slash > 0)
-            {
-                Transform first = Find(n.Substring(0, slash));
-                return first == null ? null : first.Find(n.Substring(slash + 1));
-            }
-            return null;
-        }
         public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
 
         //---- local values

@@ -45,14 +45,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        [SerializeField] Texture m_Texture;
-        public override void SetNativeSize()
-        {
-            if (m_Texture != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(m_Texture.width, m_Texture.height);
-        }
-    }
+    public class RawImage : MaskableGraphic { }
 
     public class Text : MaskableGraphic
     {
