@@ -162,14 +162,21 @@ public static class StaticHelper
         return true;
     }
     //---------------------------
+    /// <summary>
+    /// Spends _count coins and, like addUserProfileValue_Coin, refreshes the counters and tells
+    /// the resource listeners. False, and nothing spent, for a negative count or when fewer are held.
+    /// </summary>
     public static bool UserProfileValue_UseCoin(int _count)
     {
-        return UseResourceType((int)ResourceType.Coins, _count);
+        return _count >= 0 && addUserProfileValue_Coin(-_count);
     }
     //---------------------------
+    /// <summary>
+    /// Spends _count gems as UserProfileValue_UseCoin spends coins.
+    /// </summary>
     public static bool UserProfileValue_UseGem(int _count)
     {
-        return UseResourceType((int)ResourceType.Gems, _count);
+        return _count >= 0 && addUserProfileValue_Gem(-_count);
     }
     //---------------------------
     /// <summary>

@@ -189,7 +189,7 @@ public class DataTests : EngineTest
     [Fact]
     public void ProfileSavedThenLoadedKeepsItsValuesAndFallsBackToTheBackup()
     {
-        StaticHelper.UserProfileValue_UseCoin(123);
+        StaticHelper.UseResourceType((int)ResourceType.Coins, 123); // no scene here to refresh
         StaticHelper.addUserProfileValue_Item(11, 4);
         StaticHelper.SaveFloorBox_Floor(5, Floor.FloorType.Floor3);
         StaticHelper.UpdateMission(5, 1, 1);

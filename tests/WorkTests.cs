@@ -166,6 +166,7 @@ public class WorkTests : EngineTest
         StaticHelper.addUserProfileValue_Gem(5);
         Click(); // 56 s left: 1 gem
         Assert.Equal(4, (double)P.userDiamond);
+        Assert.Equal("4", UI.actorInforBox.txtGem.GetText()); // the main page's counter follows
         Assert.Equal(MonkeyTimer.GetTimeYMDHMSLong(), StaticHelper.GetFloorBox(2).endWorkTime);
         Assert.Equal(FloorBox.FloorState.FINISH, farm.GetFloorState());
         Assert.True(StaticHelper.GetMission(5).getFinish()); // finish work logged on the speed-up
