@@ -217,13 +217,14 @@ public class BattleGroundScript : MonoBehaviour {
 	}
 
 	void manMarch() {
-		// The ContainsKey check skips keys already removed by Closing.
-		for (int i=1; i <= Man_List.Count; i++) {
+		// Keys run 1..army_display and 1..enemy_display; the ContainsKey check skips keys already
+		// removed by Closing.
+		for (int i=1; i <= army_display; i++) {
 			if(Man_List.ContainsKey(i))
 				Man_List[i].MatchToFight();
 		}
 
-		for (int i=1; i<= Enemy_List.Count; i++) {
+		for (int i=1; i<= enemy_display; i++) {
 			if(Enemy_List.ContainsKey(i))
 				Enemy_List[i].MatchToFight();
 		}

@@ -42,7 +42,7 @@ public class BuyCoinButtonObj : MonoBehaviour
 
         tranChild.anchoredPosition3D = new Vector3( -20f, 0f, 0f );
         // After _delay, the content slides from 20 units left into place over 0.1 s.
-        LeanTween.delayedCall( _delay, () =>
+        LeanTween.delayedCall( tranChild.gameObject, _delay, () =>
         {
             LeanTween.value( tranChild.gameObject, MoveCanvasRenderer, -20f, 0f, 0.1f ).setEase( LeanTweenType.easeOutQuad ).setOnComplete( () =>
             {

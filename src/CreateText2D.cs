@@ -60,6 +60,12 @@ public class CreateText2D : MonoBehaviour
     [ContextMenu("CreateText")]
     public void CreateText()
     {
+        // Frees the previous step's sprite and texture before making new ones.
+        if (newTexture != null && spriteRenderer.sprite != null && spriteRenderer.sprite.texture == newTexture)
+        {
+            Destroy(spriteRenderer.sprite);
+            Destroy(newTexture);
+        }
         // Needs oldTexture readable, since GetPixels fails otherwise.
         newTexture = new Texture2D(oldTexture.width, oldTexture.height, oldTexture.format, false);
 
@@ -148,11 +154,15 @@ public class CreateText2D : MonoBehaviour
         // Waits until the end of the frame before encoding.
         yield return new WaitForEndOfFrame();
 
-        newTexture = new Texture2D(oldTexture.width, oldTexture.height, oldTexture.format, false);
-        Color[] colors = oldTexture.GetPixels(0, 0, oldTexture.width, oldTexture.height);
+        // Saves the effect's texture; without one, a plain copy of the original.
+        if (newTexture == null)
+        {
+            newTexture = new Texture2D(oldTexture.width, oldTexture.height, oldTexture.format, false);
+            Color[] colors = oldTexture.GetPixels(0, 0, oldTexture.width, oldTexture.height);
 
-        newTexture.SetPixels(colors);
-        newTexture.Apply();
+            newTexture.SetPixels(colors);
+            newTexture.Apply();
+        }
 
         byte[] bytes = newTexture.EncodeToPNG();
         // Writes beside the Assets folder, overwriting any earlier SavedScreen.png.

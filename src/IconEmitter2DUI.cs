@@ -264,7 +264,7 @@ public class IconEmitter2DUI : MonoBehaviour
             LeanTween.move(obj,v1,dur1).setDelay(i * delayFactor).setEase(LeanTweenType.easeOutQuad).setOnComplete(()=>{
                 LeanTween.move(obj,path, dur2).setDelay(0 * delayFactor).setEase(LeanTweenType.easeInQuad).setOnComplete(() =>{ //拋物線	  
 					// Hides the icon a moment after arrival so the landing is visible briefly.
-					LeanTween.delayedCall(0.1f, () =>{
+					LeanTween.delayedCall(obj, 0.1f, () =>{
 						obj.SetActive (false);
 					});
                         

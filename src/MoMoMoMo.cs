@@ -51,6 +51,7 @@ public class MoMoMoMo : MonoBehaviour
     {
         isPLaying = false;
         isContinue = false;
+        CancelInvoke("Play");
 
         if (LeanTween.isTweening(scaleId)) {
             LeanTween.cancel(scaleId);
@@ -92,6 +93,7 @@ public class MoMoMoMo : MonoBehaviour
     {
         isPLaying = false;
         isContinue = false;
+        CancelInvoke("Play");
 
         if (LeanTween.isTweening(scaleId)) {
             LeanTween.cancel(scaleId);

@@ -21,6 +21,7 @@ public class MonkeySpriteAnimation : MonoBehaviour
 	  
 	public void StartMoveUpDown()
 	{
+		StopMove ();
 		ienumAction = IEnumMoveUpDown ();
 		StartCoroutine (ienumAction);
 	}

@@ -510,9 +510,9 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 
 	public void PlayInitAnim()
 	{
-		// Pauses running tweens on this object first so a repeated call does not fight an
+		// Cancels running tweens on this object first so a repeated call does not fight an
 		// unfinished scale; the final step resets scale to exactly one.
-		LeanTween.pause(tranSelf.gameObject);
+		LeanTween.cancel(tranSelf.gameObject);
 
 		LeanTween.scale(tranSelf.gameObject, new Vector3(1.25f, 1.25f, 1.25f), 0.25f)
 			.setOnComplete(()=>{
@@ -528,7 +528,7 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 		// Only locked rows pulse.
 		if(locked)
 		{	
-			LeanTween.pause(tranSelf.gameObject);
+			LeanTween.cancel(tranSelf.gameObject);
 			
 			LeanTween.scale(tranSelf.gameObject, new Vector3(1.5f, 1.5f, 1.5f), 0.25f)
 				.setOnComplete(()=>{

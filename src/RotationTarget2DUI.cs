@@ -38,11 +38,12 @@ public class RotationTarget2DUI : MonoBehaviour {
 	/// </summary>
 	IEnumerator IEnumRotationTarget()
 	{
+		float lastTime = Time.time;
 		while(true)
 		{
-			// deltaTime is one frame's time while steps are 0.03 seconds apart, so orbit speed
-			// depends on frame rate.
-			timeCounter += Time.deltaTime * speed;  
+			// Adds the time since the last step, so orbit speed does not depend on frame rate.
+			timeCounter += (Time.time - lastTime) * speed;  
+			lastTime = Time.time;
     
 			float x = Mathf.Cos (timeCounter) * width;  
 			float y = Mathf.Sin (timeCounter) * height;

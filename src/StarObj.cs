@@ -34,9 +34,9 @@ public class StarObj : MonoBehaviour {
         
         //開啟飛行力量
         selfRigidboy.isKinematic = false;
-        // The x force uses verticalPower and the y force uses horizontalPower, each a random value
+        // The x force uses horizontalPower and the y force uses verticalPower, each a random value
         // from the base to base+100.
-        selfRigidboy.AddForce(new Vector2((left ? -1 : 1) * Random.Range(verticalPower, verticalPower + 100), Random.Range(horizontalPower, horizontalPower + 100)));
+        selfRigidboy.AddForce(new Vector2((left ? -1 : 1) * Random.Range(horizontalPower, horizontalPower + 100), Random.Range(verticalPower, verticalPower + 100)));
 
         PlayAction();
     }

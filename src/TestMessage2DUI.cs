@@ -29,14 +29,13 @@ public class TestMessage2DUI : MonoBehaviour {
 
     public void OnEnable() {
         Debug.Log("Init LogMessage...");
-        // The threaded callback can fire off the main thread, so HandleLog may run outside Unity's
-        // main thread.
-        Application.logMessageReceivedThreaded += HandleLog;
+        // The main-thread callback, since HandleLog touches the UI and an unsynchronized queue.
+        Application.logMessageReceived += HandleLog;
     }
 
     public void OnDisable() {
 
-        Application.logMessageReceivedThreaded -= HandleLog;
+        Application.logMessageReceived -= HandleLog;
     }
 
     public void HandleLog(string _log, string _stackTrace, LogType _type) {

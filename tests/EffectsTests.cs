@@ -93,8 +93,8 @@ public class EffectsTests : EngineTest
         Near(1.1f, grow.imageActor.transform.localScale.x, 1e-4f);   // 1 + PingPong(0.3, 0.1)
         RunTo(0.4f);
         Assert.Equal(c1, blink.imgBar.color);
-        // orbit: 10 steps after the first, each adding one 0.02 s frame
-        Near(50 * Mathf.Cos(0.2f), orbit.tranChild.localPosition.x); Near(30 * Mathf.Sin(0.2f), orbit.tranChild.localPosition.y);
+        // orbit: each step adds the time since the last, 0.04 s at 0.02 s frames
+        Near(50 * Mathf.Cos(0.4f), orbit.tranChild.localPosition.x); Near(30 * Mathf.Sin(0.4f), orbit.tranChild.localPosition.y);
 
         Assert.Same(sprites[1], anim.imageActor.sprite); Near(4f, turn.imageActor.transform.localEulerAngles.z);
         Color flash = fi.image.color;
@@ -103,10 +103,10 @@ public class EffectsTests : EngineTest
         Assert.Equal(c1, blink.imgBar.color); Assert.Equal(flash, fi.image.color);
         Assert.Same(sprites[1], anim.imageActor.sprite); Near(4f, turn.imageActor.transform.localEulerAngles.z);
         Near(1f, grow.imageActor.transform.localScale.x, 1e-4f);   // last step at 0.4: 1 + PingPong(0.4, 0.1)
-        Near(50 * Mathf.Cos(0.2f), orbit.tranChild.localPosition.x);
+        Near(50 * Mathf.Cos(0.4f), orbit.tranChild.localPosition.x);
         blink.enabled = true; orbit.enabled = true;
         Assert.Equal(c2, blink.imgBar.color);                        // colorIndex kept: restarts on targetColor
-        Near(50 * Mathf.Cos(0.22f), orbit.tranChild.localPosition.x); // resumes where it stopped
+        Near(50 * Mathf.Cos(0.4f), orbit.tranChild.localPosition.x);  // resumes where it stopped
         NoExceptions();
     }
 
@@ -202,6 +202,13 @@ public class EffectsTests : EngineTest
         Near(Vector3.zero, mo.transform.localScale);
         RunTo(Time.time + 0.5f);
         Near(Vector3.zero, mo.transform.localScale);
+        Random.InitState(1);
+        mo.WithRanDelay = true;
+        mo.Ready();
+        RunTo(Time.time + 0.5f);                                    // grown back, Play waits its random delay
+        mo.Stop();
+        RunTo(Time.time + 1f);
+        Near(Vector3.zero, mo.transform.localScale);                // the waiting Play is dropped too
         NoExceptions();
     }
 

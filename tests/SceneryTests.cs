@@ -255,6 +255,9 @@ public class SceneryTests : EngineTest
         t.gameObject.SetActive(true);
         Debug.Log("back");
         Assert.Equal(expected.Replace("line 2\r\n", "") + "back\r\n", t.txtMsg.GetText());
+        var worker = new System.Threading.Thread(() => Debug.Log("worker"));  // only main-thread lines
+        worker.Start(); worker.Join();
+        Assert.Equal(expected.Replace("line 2\r\n", "") + "back\r\n", t.txtMsg.GetText());
         NoExceptions();
     }
 }

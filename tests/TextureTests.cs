@@ -47,12 +47,13 @@ public class TextureTests : EngineTest
         Texture2D src = Source(TextureFormat.RGBA32);
         CreateText2D c = Make(CreateText2D.TextureEffectType.Action, src);
         PlayerLoop.Step();                                   // Start: rangeVal 1
-        Sprite s1 = c.spriteRenderer.sprite;
+        Sprite s1 = c.spriteRenderer.sprite; Texture2D t1 = c.newTexture;
         Assert.Equal(new Vector2(W, H), new Vector2(s1.rect.width, s1.rect.height));
         Assert.Equal(40f, s1.pixelsPerUnit); Assert.Equal(new Vector2(2f, 1.5f), s1.pivot);
         RowShifted(src, s1, 0, 0); RowShifted(src, s1, 1, 1); RowShifted(src, s1, 2, 0);
         RunTo(0.12f);                                        // rangeVal 2
         RowShifted(src, c.spriteRenderer.sprite, 1, 1); RowShifted(src, c.spriteRenderer.sprite, 2, 2);
+        Assert.True(s1 == null && t1 == null);               // each step frees the last sprite and texture
         RunTo(0.32f);                                        // 1 then 0: copied unchanged
         for (int y = 0; y < H; y++) RowShifted(src, c.spriteRenderer.sprite, y, 0);
         Assert.Equal(src.GetPixels(0, 0, W, H), c.newTexture.GetPixels(0, 0, W, H));

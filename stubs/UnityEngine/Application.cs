@@ -39,9 +39,11 @@ namespace UnityEngine
         public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static bool isPlaying { get { return true; } }
 
+        /// <summary>logMessageReceived hears only lines logged on the main thread (the one running the
+        /// player loop); logMessageReceivedThreaded hears every thread's.</summary>
         internal static void RaiseLog(string text, string stack, LogType type)
         {
-            logMessageReceived?.Invoke(text, stack, type);
+            if (System.Threading.Thread.CurrentThread == PlayerLoop.mainThread) logMessageReceived?.Invoke(text, stack, type);
             logMessageReceivedThreaded?.Invoke(text, stack, type);
         }
     }
