@@ -254,10 +254,11 @@ public class SceneryTests : EngineTest
         Debug.Log("away");
         t.gameObject.SetActive(true);
         Debug.Log("back");
-        Assert.Equal(expected.Replace("line 2\r\n", "") + "back\r\n", t.txtMsg.GetText());
+        string shown = t.txtMsg.GetText();
+        Assert.Equal(expected.Replace("line 2\r\n", "") + "back\r\n", shown);
         var worker = new System.Threading.Thread(() => Debug.Log("worker"));  // only main-thread lines
         worker.Start(); worker.Join();
-        Assert.Equal(expected.Replace("line 2\r\n", "") + "back\r\n", t.txtMsg.GetText());
+        Assert.Equal(shown, t.txtMsg.GetText());
         NoExceptions();
     }
 }
