@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J19 (army recovery) and J20 (battle ground) through the main scene the program builds.</summary>
+/// <summary>Army recovery and the battle ground, through the main scene the program builds.</summary>
 public class BattleTests : EngineTest
 {
     static Dictionary<ObscuredInt, DataObject.UserSetting> Settings { get { return StaticHelper.GetUserProfile().getUserSettingMap(); } }
@@ -25,7 +25,7 @@ public class BattleTests : EngineTest
     static bool Near(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude < 1e-3f; }
 
     [Fact]
-    public void J19_NewProfile_StartsWithFive_ThenOnePerInterval()
+    public void Army_NewProfile_StartsWithFive_ThenOnePerInterval()
     {
         StartGame();                                       // a new profile, stamped when made at ~7 s
         Assert.Equal(5, Setting(1000));
@@ -41,7 +41,7 @@ public class BattleTests : EngineTest
     }
 
     [Fact]
-    public void J19_Focus_CatchesUp_Capped_AndStopEndsLoop()
+    public void Army_Focus_CatchesUp_Capped_AndStopEndsLoop()
     {
         StartGame();
         long t0 = Setting(1010);
@@ -72,7 +72,7 @@ public class BattleTests : EngineTest
     }
 
     [Fact]
-    public void J20_Setup_GoFight_CloseWin_Exit()
+    public void BattleGround_Setup_GoFight_CloseWin_Exit()
     {
         StartGame();
         PlayerPrefs.SetFloat("SONG", 0.5f);
@@ -148,7 +148,7 @@ public class BattleTests : EngineTest
     }
 
     [Fact]
-    public void J20_CloseLoss_Clear()
+    public void BattleGround_CloseLoss_Clear()
     {
         StartGame();
         BattleGroundScript g = Ground;
@@ -174,7 +174,7 @@ public class BattleTests : EngineTest
     }
 
     [Fact]
-    public void J20_SmokeStarFlyer_ThrowsModels_FromDieSpawn()
+    public void SmokeStarFlyer_ThrowsModels_FromDieSpawn()
     {
         StartGame();
         PlayerLoop.Broadcast("test");
@@ -201,7 +201,7 @@ public class BattleTests : EngineTest
     }
 
     [Fact]
-    public void J20_SoundForBattle_SwitchesMusicAndMarch()
+    public void SoundForBattle_SwitchesMusicAndMarch()
     {
         StartGame();
         PlayerPrefs.SetFloat("MUSIC", 0.4f);

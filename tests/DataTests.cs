@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 3: the profile and data rules, and the rows that show them (J6, J23, UIColor).</summary>
+/// <summary>The profile and data rules, and the rows that show them (coin pack button, technology and rank rows, UIColor).</summary>
 public class DataTests : EngineTest
 {
     static MainFont Font(Transform parent)

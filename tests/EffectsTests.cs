@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J26: each effect changes what its comments say while enabled and stops on disable.
+/// <summary>Each effect changes what its comments say while enabled and stops on disable.
 /// Coroutine effects that wait 0.03 s step every second 0.02 s frame: at 0, 0.04, 0.08 ...</summary>
 public class EffectsTests : EngineTest
 {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10, J11 and J12 (missions) through the program's scene builders.</summary>
+/// <summary>Mission progress, mission targets, mission rows and requirement boxes, through the program's scene builders.</summary>
 public class MissionTests : EngineTest
 {
     static MainGame2DUI UI { get { return MainGame2DUI.Instance(); } }
@@ -14,9 +14,9 @@ public class MissionTests : EngineTest
 
     static Vector3 CameraAt() { RunTo(Time.time + 1f); return Camera.main.transform.position; }
 
-    //---------------------------------------------------------------- J10
+    //---------------------------------------------------------------- mission progress
     [Fact]
-    public void J10_WorkJobRunsToItsEnd_FinishesMission_WithPopUpSoundAndSave()
+    public void MissionProgress_WorkJobRunsToItsEnd_FinishesMission_WithPopUpSoundAndSave()
     {
         StartGame();
         GameManager.Instance().SetSelectionActiveFloorBox(FloorController.Instance().GetFloorBox(2));
@@ -55,7 +55,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J10_LogAction_SlotsHiddenMissions_FirstPopUp_AndTestChecking()
+    public void LogAction_SlotsHiddenMissions_FirstPopUp_AndTestChecking()
     {
         StartGame();
         MLC.LogAction_WithAction(10003, 1);                          // start work lumber camp: mission 2
@@ -82,9 +82,9 @@ public class MissionTests : EngineTest
         NoExceptions();
     }
 
-    //---------------------------------------------------------------- J11
+    //---------------------------------------------------------------- finding a mission target
     [Fact]
-    public void J11_SearchButton_FindsFarm_AndClosesList()
+    public void SearchButton_FindsFarm_AndClosesList()
     {
         StartGame();
         UI.ShowMissionListBox();
@@ -98,7 +98,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J11_SearchMissionTarget_EachBand()
+    public void SearchMissionTarget_EachBand()
     {
         StartGame();
         FloorController fc = FloorController.Instance();
@@ -138,9 +138,9 @@ public class MissionTests : EngineTest
         NoExceptions();
     }
 
-    //---------------------------------------------------------------- J12
+    //---------------------------------------------------------------- mission rows and requirement boxes
     [Fact]
-    public void J12_MissionList_RowsPerBand_AndBoxes()
+    public void MissionList_RowsPerBand_AndBoxes()
     {
         StartGame();
         UI.ShowMissionListBox();
@@ -172,7 +172,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J12_MissionRequireBox_HeldAmount_AndClick()
+    public void MissionRequireBox_HeldAmount_AndClick()
     {
         StartGame();
         MissionRequireListBox2DUI list = UI.GetMissionRequireListBox();
@@ -204,7 +204,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J12_RewardRows_OfMissionSetAndFloorUnlock()
+    public void RewardRows_OfMissionSetAndFloorUnlock()
     {
         StartGame();
         GameObject rowPrefab = RowPrefab();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21 day-time background, J22 actor list, J24 monster, J25 debug log overlay, through the
+/// <summary>Day-time background, actor list, monster and debug log overlay, through the
 /// main scene the program builds.</summary>
 public class SceneryTests : EngineTest
 {
@@ -28,9 +28,9 @@ public class SceneryTests : EngineTest
             sprites.ConvertAll(s => s.sprite.name));
     }
 
-    //---------------------------------------------------------------- J21
+    //---------------------------------------------------------------- day-time background
     [Fact]
-    public void J21_Start_PicksMorning_AndLayersFollowCamera()
+    public void Background_Start_PicksMorning_AndLayersFollowCamera()
     {
         StartAt(8);
         BGController bg = BG;
@@ -52,7 +52,7 @@ public class SceneryTests : EngineTest
     }
 
     [Fact]
-    public void J21_HourRangesInclusive_SetColors_AndRandomHour()
+    public void Background_HourRangesInclusive_SetColors_AndRandomHour()
     {
         StartAt(16, 59);                                    // tail hour 16 still noon
         BGController bg = BG;
@@ -81,11 +81,11 @@ public class SceneryTests : EngineTest
         NoExceptions();
     }
 
-    //---------------------------------------------------------------- J22
+    //---------------------------------------------------------------- actor list
     static ShowActorBox2DUI ActorBox { get { return MainGame2DUI.Instance().gameObject.GetComponentsInChildren<ShowActorBox2DUI>(true)[0]; } }
 
     [Fact]
-    public void J22_Show_ListsTheIslandsActors()
+    public void ActorList_Show_ListsTheIslandsActors()
     {
         StartAt(9);
         ShowActorBox2DUI box = ActorBox;
@@ -101,7 +101,7 @@ public class SceneryTests : EngineTest
     }
 
     [Fact]
-    public void J22_SortsWorkingByEndThenIdleByWorked_ScrollAddsOneBox_HoldClears()
+    public void ActorList_SortsWorkingByEndThenIdleByWorked_ScrollAddsOneBox_HoldClears()
     {
         StartAt(9);
         StaticHelper.GetFloorBox(2).setBuildingID(1);       // two more houses: 6 actors
@@ -156,7 +156,7 @@ public class SceneryTests : EngineTest
         NoExceptions();
     }
 
-    //---------------------------------------------------------------- J24
+    //---------------------------------------------------------------- monster
     /// <summary>A monster as its prefab holds it: child with model and object parts, each with a sprite.</summary>
     static Monster BuildMonster(int _hp, bool _highlightField)
     {
@@ -177,7 +177,7 @@ public class SceneryTests : EngineTest
     }
 
     [Fact]
-    public void J24_MonsterOnFloorBox_HitThenDies()
+    public void MonsterOnFloorBox_HitThenDies()
     {
         StartAt(9);
         FloorBox den = FloorController.Instance().GetFloorBoxs()[4];
@@ -204,7 +204,7 @@ public class SceneryTests : EngineTest
     }
 
     [Fact]
-    public void J24_FlipLockHueAndOrderLayer()
+    public void Monster_FlipLockHueAndOrderLayer()
     {
         Monster m = BuildMonster(1, false);                                // highlight found lazily
         m.Flip();
@@ -234,11 +234,11 @@ public class SceneryTests : EngineTest
         NoExceptions();
     }
 
-    //---------------------------------------------------------------- J25
+    //---------------------------------------------------------------- debug log overlay
     static TestMessage2DUI Overlay { get { return UnityEngine.Object.FindObjectOfType<TestMessage2DUI>(); } }
 
     [Fact]
-    public void J25_Overlay_ShowsLastElevenLogLines()
+    public void LogOverlay_ShowsLastElevenLogLines()
     {
         StartAt(9);
         TestMessage2DUI t = Overlay;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4 floor shop, J5 building shop tile and J7 selling a building, through the scene builders.</summary>
+/// <summary>Floor shop, building shop tile and selling a building, through the scene builders.</summary>
 public class ShopTests : EngineTest
 {
     static MainGame2DUI UI { get { return MainGame2DUI.Instance(); } }
@@ -17,9 +17,9 @@ public class ShopTests : EngineTest
         return shop;
     }
 
-    //---------------------------------------------------------------- J4
+    //---------------------------------------------------------------- floor shop
     [Fact]
-    public void J4_BuyFloor_WithCoins_SetsFloorSavesAndLeavesShopState()
+    public void BuyFloor_WithCoins_SetsFloorSavesAndLeavesShopState()
     {
         BuyFloorBox2DUI shop = OpenFloorShop();
         // on sale: Floor1 100 coins, Floor2 250 coins, Floor3 5 gems, random 150 coins (Floor4 is off sale)
@@ -62,7 +62,7 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void J4_ShortFunds_OpenSellLists_NoCloses_GemsAndRandomFloorPay()
+    public void FloorShop_ShortFunds_OpenSellLists_NoCloses_GemsAndRandomFloorPay()
     {
         BuyFloorBox2DUI shop = OpenFloorShop();
         Profile.userDiamond = 2;
@@ -111,7 +111,7 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void J4_FilteredList_ConfirmsTheChosenTile()
+    public void FloorShop_FilteredList_ConfirmsTheChosenTile()
     {
         BuyFloorBox2DUI shop = OpenFloorShop(2);
         Assert.Single(shop.floorBoxObjs);
@@ -130,7 +130,7 @@ public class ShopTests : EngineTest
         return rows[rows.Length - 1].txtMsg.GetText();
     }
 
-    //---------------------------------------------------------------- J5
+    //---------------------------------------------------------------- building shop tile
     static BuyBuildingBoxObj Tile(Building.BuildingType _type)
     {
         return UI.mainBuildingBox.buildingBoxObjs.Find(b => b.buildingType == _type);
@@ -139,7 +139,7 @@ public class ShopTests : EngineTest
     static readonly Color Brown = new Color(96f / 255f, 56f / 255f, 19f / 255f);
 
     [Fact]
-    public void J5_BuildingBox_OpensOnTheBuildingsTile()
+    public void BuildingBox_OpensOnTheBuildingsTile()
     {
         UnbiasedTime.StartTime = new System.DateTime(2017, 6, 5, 10, 0, 0);
         StartGame();
@@ -171,7 +171,7 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void J5_Tiles_ColourPricesLockByResourceAndMarkNewBuildings()
+    public void BuildingTiles_ColourPricesLockByResourceAndMarkNewBuildings()
     {
         UnbiasedTime.StartTime = new System.DateTime(2017, 6, 5, 10, 0, 0);
         StartGame();
@@ -217,7 +217,7 @@ public class ShopTests : EngineTest
         NoExceptions();
     }
 
-    //---------------------------------------------------------------- J7
+    //---------------------------------------------------------------- selling a building
     static DeleteBuildingBox OpenSellBox(int _floorBoxID)
     {
         GameManager.Instance().SetSelectionActiveFloorBox(Box(_floorBoxID));
@@ -228,7 +228,7 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void J7_SellBuilding_PaysByLevelRemovesItAndSaves()
+    public void SellBuilding_PaysByLevelRemovesItAndSaves()
     {
         StartGame();
         StaticHelper.GetFloorBox(1).level = 3;
@@ -249,7 +249,7 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void J7_CloseOnlyHides_ConfirmSellsAWorkingFarmAndFreesItsWorkers()
+    public void SellBox_CloseOnlyHides_ConfirmSellsAWorkingFarmAndFreesItsWorkers()
     {
         StartGame();
         ActorController.Instance().CallActorWorkInBuilding(Box(2), 2, true, true);

@@ -3,13 +3,13 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1, J2, J3 and J18 through the program's scene builders.</summary>
+/// <summary>Start screen, main start-up, world areas and overlays, through the program's scene builders.</summary>
 public class StartTests : EngineTest
 {
     static MainGame2DUI UI { get { return MainGame2DUI.Instance(); } }
 
     [Fact]
-    public void J1_StartScreen_LoadsMainScene_AndDestroysItself()
+    public void StartScreen_LoadsMainScene_AndDestroysItself()
     {
         Scenes.Start();
         RunTo(5f);
@@ -32,7 +32,7 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void J1_BadGameData_ShowsRedText_AndStays()
+    public void BadGameData_ShowsRedText_AndStays()
     {
         string good = GameData_Building.BuildingList;
         GameData_Building.BuildingList = "0,9,1|x";
@@ -54,7 +54,7 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void J2_MainStartUp_BuildsIslandSavesAndStartsTutorial()
+    public void MainStartUp_BuildsIslandSavesAndStartsTutorial()
     {
         Scenes.Start();
         RunTo(8f);                                                   // main scene loading
@@ -96,7 +96,7 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void J2_FreshStartWithoutTutorial_ShowsFirstGiftBox()
+    public void FreshStartWithoutTutorial_ShowsFirstGiftBox()
     {
         PlayerPrefs.SetInt(TutorialController.PREFS_TUTORIAL_STEP, 3);
         Scenes.Start();
@@ -112,7 +112,7 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void J3_SetWorldArea_TogglesAreas_AndLayerValue()
+    public void SetWorldArea_TogglesAreas_AndLayerValue()
     {
         StartGame();
         GameController gc = GameController.Instance();
@@ -162,7 +162,7 @@ public class StartTests : EngineTest
     }
 
     [Fact]
-    public void J18_Overlays_MaskLoadingCloudsAndPayment()
+    public void Overlays_MaskLoadingCloudsAndPayment()
     {
         StartGame(16f);                                              // start-up mask faded, clouds cleared
         GameMask2DUI mask = UI.gameMask;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using DataLoader;
 
-/// <summary>J13 store bar, J14 store row, J15 reward emitter, J17 message box and tips, through the
+/// <summary>Store bar, store row, reward emitter, message box and tips, through the
 /// main scene that Scenes builds (default profile: slots hold items 0, 3, 11, 12 with 5, 2, 3, 0).</summary>
 public class StoreTests : EngineTest
 {
@@ -16,7 +16,7 @@ public class StoreTests : EngineTest
     static string[] RowTexts(StoreBar2DUI _bar) { return Texts(_bar.itemObjs.ConvertAll(r => r.txtInfor)); }
 
     [Fact]
-    public void J13_StoreBar_SlotsDrawerPickAndSlide()
+    public void StoreBar_SlotsDrawerPickAndSlide()
     {
         StartGame();
         StoreBar2DUI bar = UI.storeBar;
@@ -69,7 +69,7 @@ public class StoreTests : EngineTest
     }
 
     [Fact]
-    public void J13_StoreBar_StateBlocksTaps_SlotSwitch_RefreshOpenDrawer()
+    public void StoreBar_StateBlocksTaps_SlotSwitch_RefreshOpenDrawer()
     {
         StartGame();
         StoreBar2DUI bar = UI.storeBar;
@@ -107,7 +107,7 @@ public class StoreTests : EngineTest
     }
 
     [Fact]
-    public void J14_StoreRow_SellsOneUnitForOneCoin_NothingWhenNoneHeld()
+    public void StoreRow_SellsOneUnitForOneCoin_NothingWhenNoneHeld()
     {
         StartGame();
         Assert.Equal(8, UI.storeRows.Count);                         // one per item the drawer lists
@@ -142,7 +142,7 @@ public class StoreTests : EngineTest
     }
 
     [Fact]
-    public void J15_Emitter_CoinsCreditedOnce_IconsLandInTurn()
+    public void Emitter_CoinsCreditedOnce_IconsLandInTurn()
     {
         StartGame();
         IconEmitter2DUI emitter = UI.iconEmitter;
@@ -177,7 +177,7 @@ public class StoreTests : EngineTest
     }
 
     [Fact]
-    public void J15_Emitter_LevelUp_Items_Defence_Gems_CountPunch_Pool()
+    public void Emitter_LevelUp_Items_Defence_Gems_CountPunch_Pool()
     {
         StartGame();
         IconEmitter2DUI emitter = UI.iconEmitter;
@@ -220,7 +220,7 @@ public class StoreTests : EngineTest
     }
 
     [Fact]
-    public void J17_ErrorMsgBox_RowsIcon_YesAndClose()
+    public void ErrorMsgBox_RowsIcon_YesAndClose()
     {
         StartGame();
         ErrorMsgBox box = UI.errorMsgBox;
@@ -265,7 +265,7 @@ public class StoreTests : EngineTest
     }
 
     [Fact]
-    public void J17_Tips_AtMouseOrPoint_NullText_RiseAndDestroy()
+    public void Tips_AtMouseOrPoint_NullText_RiseAndDestroy()
     {
         StartGame();
         Input.mousePosition = new Vector3(375f, 667f, 0f);

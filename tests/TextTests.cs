@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J23 text filter and J25 luck-drop list.</summary>
+/// <summary>Text filter and luck-drop list.</summary>
 public class TextTests : EngineTest
 {
     [Fact]

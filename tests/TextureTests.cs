@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J27: CreateText2D's wave and gray sprites and its PNG.</summary>
+/// <summary>CreateText2D's wave and gray sprites and its PNG.</summary>
 public class TextureTests : EngineTest
 {
     const int W = 4, H = 3;

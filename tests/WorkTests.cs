@@ -6,7 +6,7 @@ using DataObject;
 using TMPro;
 using UnityEngine.UI;
 
-/// <summary>J8 (work job), J9 (worker timer, floating "-count") and J16 (resource row) through the scene builders.</summary>
+/// <summary>Work job, worker timer, floating "-count" and resource row, through the scene builders.</summary>
 public class WorkTests : EngineTest
 {
     static MainGame2DUI UI { get { return MainGame2DUI.Instance(); } }
@@ -46,7 +46,7 @@ public class WorkTests : EngineTest
     static List<string> Rows() { return Box.resObjs.ConvertAll(r => r.txtInfor.GetText()); }
 
     [Fact]
-    public void J8_WorkJob_StartCountdownCollect_AcrossMidnight()
+    public void WorkJob_StartCountdownCollect_AcrossMidnight()
     {
         StartAtMidnight();
         FloorBox farm = Open(2);
@@ -98,7 +98,7 @@ public class WorkTests : EngineTest
     }
 
     [Fact]
-    public void J8_StartRules_Workers_Resources_NoWorkerJob_AndRefreshOnlyInWait()
+    public void WorkJob_StartRules_Workers_Resources_NoWorkerJob_AndRefreshOnlyInWait()
     {
         StartAtMidnight();
         Open(3); // lumber camp: 1 worker, 5 food
@@ -148,7 +148,7 @@ public class WorkTests : EngineTest
     }
 
     [Fact]
-    public void J8_SpeedUp_ShortGems_AndCollectWhileTimerRuns()
+    public void WorkJob_SpeedUp_ShortGems_AndCollectWhileTimerRuns()
     {
         StartAtMidnight();
         FloorBox farm = Open(2);
@@ -192,7 +192,7 @@ public class WorkTests : EngineTest
     }
 
     [Fact]
-    public void J9_WorkerTestTimer_CountsDownAcrossMidnight()
+    public void WorkerTestTimer_CountsDownAcrossMidnight()
     {
         UnbiasedTime.StartTime = new DateTime(2024, 1, 31, 23, 59, 52, 500); // ticks fall mid-second
         WorkerBoxObj w = null;
@@ -217,7 +217,7 @@ public class WorkTests : EngineTest
     }
 
     [Fact]
-    public void J9_FloatingCount_SinksAndFades_OrRisesWithSmoke()
+    public void FloatingCount_SinksAndFades_OrRisesWithSmoke()
     {
         StartAtMidnight();
         UI.AddSubObjInScreen(FB(2), 1, 20, false, 0.7f);
@@ -245,7 +245,7 @@ public class WorkTests : EngineTest
     }
 
     [Fact]
-    public void J16_ShortRowClick_FindsFloorBox_MovesCamera_OpensItsBox()
+    public void ResourceRow_ShortRowClick_FindsFloorBox_MovesCamera_OpensItsBox()
     {
         StartAtMidnight();
         GameManager gm = GameManager.Instance();
@@ -304,7 +304,7 @@ public class WorkTests : EngineTest
     }
 
     [Fact]
-    public void J16_RowInit_LongPress_TouchMessage_AndStoreBarCallback()
+    public void ResourceRow_Init_LongPress_TouchMessage_AndStoreBarCallback()
     {
         StartAtMidnight();
         ResTypeAndValueRowObj row = NewRow();
