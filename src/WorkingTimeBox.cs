@@ -230,8 +230,8 @@ public class WorkingTimeBox : MonoBehaviour
 
             // Cost data comes as five type/count pairs: (12,13), (14,15) and so on up to (20,21).
             // A type of -1 marks an empty slot.
-            int startIndex = 12;
-            int endIndex = 20;
+            int startIndex = (int)GameData_Building.BuildingDataEnum.WorkResType1;
+            int endIndex = (int)GameData_Building.BuildingDataEnum.WorkResType5;
 
             for (int i = startIndex; i <= endIndex; i += 2)
             {
@@ -287,8 +287,8 @@ public class WorkingTimeBox : MonoBehaviour
         {
             // Rewards use the same layout as costs, as pairs (22,23) through (30,31). They are
             // listed whatever the state.
-            int startIndex = 22;
-            int endIndex = 30;
+            int startIndex = (int)GameData_Building.BuildingDataEnum.RewardType1;
+            int endIndex = (int)GameData_Building.BuildingDataEnum.RewardType5;
             int item_index = 0;
 
             for (int i = startIndex; i <= endIndex; i += 2)
@@ -499,8 +499,8 @@ public class WorkingTimeBox : MonoBehaviour
         {
             //Change Optimize...
             {
-                int startIndex = 12;
-                int endIndex = 20;
+                int startIndex = (int)GameData_Building.BuildingDataEnum.WorkResType1;
+                int endIndex = (int)GameData_Building.BuildingDataEnum.WorkResType5;
                 int subIndex = 0;
 
                 //Structure Resource...
@@ -528,8 +528,8 @@ public class WorkingTimeBox : MonoBehaviour
                 // Experience stored with the job is the sum of reward counts whose type is 1.
                 int matchType = 1;
 
-                int startIndex = 22;
-                int endIndex = 30;
+                int startIndex = (int)GameData_Building.BuildingDataEnum.RewardType1;
+                int endIndex = (int)GameData_Building.BuildingDataEnum.RewardType5;
 
                 //Structure Resource...
                 for(int i=startIndex;i<=endIndex;i+=2)
@@ -548,7 +548,7 @@ public class WorkingTimeBox : MonoBehaviour
             }
 
             // The mission action id is 10000 plus the building type value, so type 3 logs 10003.
-            MissionListController.Instance().LogAction_WithAction(10000 + ((int)type), 1, -1, -1);
+            MissionListController.Instance().LogAction_WithAction((int)MissionListController.MissionActionType.StartBuildingWork + ((int)type), 1, -1, -1);
 
             StaticHelper.SaveUserProfile_Locally(true);
           
@@ -666,8 +666,8 @@ public class WorkingTimeBox : MonoBehaviour
             bool includeLootBox = false;
             bool firstupdate = false;
 
-            int startIndex = 22; //Loot Box
-            int endIndex = 30;  //Loot Box
+            int startIndex = (int)GameData_Building.BuildingDataEnum.RewardType1; //Loot Box
+            int endIndex = (int)GameData_Building.BuildingDataEnum.RewardType5;  //Loot Box
 			
             //Structure Resource...
             for(int i=startIndex;i<=endIndex;i+=2)
@@ -677,7 +677,7 @@ public class WorkingTimeBox : MonoBehaviour
 
                 // Type 102 rewards are added as building experience instead of items. The first
                 // true result is kept, and only that triggers the level-up step below.
-                if(resType== 102)
+                if(resType== (int)ResourceType.BuildingExp)
                 {
                     includeLootBox = true;
                     if(firstupdate == false)
