@@ -273,7 +273,7 @@ public class WorkingTimeBox : MonoBehaviour
             // Item이 없을 경우
             tranMakeIcon2.gameObject.SetActive(false);
 
-            // With no cost rows the layout moves up by 45, and the header text at 258 replaces
+            // With no cost rows the layout moves up by 45, and the header text replaces
             // everything built so far.
             rectChild.anchoredPosition = new Vector2(0, 45);
 
@@ -424,7 +424,7 @@ public class WorkingTimeBox : MonoBehaviour
             double playerCount = StaticHelper.GetResourceTypeCount(_resType);
             bool canUse = playerCount >= _count;
 
-            // The player's count is a double and is truncated for display. The comparison at 396
+            // The player's count is a double and is truncated for display. The comparison
             // uses the full value.
             obj.Init(_resType, _count, (long)playerCount);
             obj.LockIcon(!canUse);
