@@ -212,8 +212,8 @@ public class BuyBuildingBoxObj : MonoBehaviour
         {
             int srcCount = StaticHelper.GetCountOfBuilding( buildingType );
             int islandLevel = StaticHelper.GetIslandLevel();
-            int start = 0;
-            int end = 4;
+            int start = (int)GameData_Building.BuildingResLevelCountDataEnum.NeedLevel1;
+            int end = (int)GameData_Building.BuildingResLevelCountDataEnum.NeedLevel3;
             int total = 0;
 
             // i takes the values 0, 2 and 4, giving three (needLevel, adder) pairs. For example,
@@ -409,15 +409,15 @@ public class BuyBuildingBoxObj : MonoBehaviour
         }
         items = new List<ResTypeAndValueRowObj>();
 
-        int start = 22;
-        int end = 30;
+        int start = (int)GameData_Building.BuildingDataEnum.RewardType1;
+        int end = (int)GameData_Building.BuildingDataEnum.RewardType5;
 
         // The loop reads five (type, count) pairs at enum values 22/23 through 30/31.
         for( int i = start; i <= end; i += 2 )
         {
-            int ri = GameData_Building.GetBuildingValue( buildingType, (GameData_Building.BuildingDataEnum)( i ) );
+            int resType = GameData_Building.GetBuildingValue( buildingType, (GameData_Building.BuildingDataEnum)( i ) );
             int count = GameData_Building.GetBuildingValue( buildingType, (GameData_Building.BuildingDataEnum)( i + 1 ) );
-            AddItemRow( ri, count );
+            AddItemRow( resType, count );
         }
     }
 
