@@ -296,7 +296,7 @@ public class StoreBar2DUI : MonoBehaviour {
         for (int i = 0; i < itemEnumCount; i++)
         {
             //顯示在商店的 與其他判斷
-            if(GameData_Item.GetItemValue((int)i, GameData_Item.ItemDataEnum.Display) == -1)continue;
+            if(GameData_Item.GetItemValue(i, GameData_Item.ItemDataEnum.Display) == -1)continue;
             
             // Resource types for items are 6000 plus the item enum index, for example item 3 gives
             // 6003.
@@ -341,7 +341,7 @@ public class StoreBar2DUI : MonoBehaviour {
         SoundController.Instance().PlayButtonSound();
 
         if(selectedBoxID != -1){
-            int itemType = (int)StaticHelper.GetResourceType_ItemID(_resType);
+            int itemType = StaticHelper.GetResourceType_ItemID(_resType);
             
             // The save comes before the UI change, then the profile is written locally.
             StaticHelper.SetStoreBoxItem(selectedBoxID, itemType);
