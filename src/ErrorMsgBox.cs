@@ -109,10 +109,9 @@ public class ErrorMsgBox : MonoBehaviour {
 		msgs = new List<Transform> ();
 
 		if (_show) {
-			string msg = _msg;
 			// "[NEWLINE]", "\n" and "\r\n" all split rows; a "\r\n" gives an extra empty row
 			// because "\n" is matched first. Empty segments are kept as blank rows.
-			string[] msgSegments = msg.Split(new string[]{"[NEWLINE]","\n","\r\n"}, StringSplitOptions.None);
+			string[] msgSegments = _msg.Split(new string[]{"[NEWLINE]","\n","\r\n"}, StringSplitOptions.None);
 			for (int i = 0; i < msgSegments.Length; i++) {
 				GameObject _msgRow = Instantiate(msgObj,Vector3.zero,Quaternion.identity) as GameObject;
 				_msgRow.transform.SetParent(tranMsgList);
