@@ -40,9 +40,9 @@ public class SubObjItem : MonoBehaviour
     /// _count is shown with a leading minus, so pass the spent amount as a positive number; a
     /// negative value would show as "--5".
     /// </summary>
-    public void Init(int _itemType, long _count, ActionType _actionType, float _delay = 0.75f)
+    public void Init(int _resType, long _count, ActionType _actionType, float _delay = 0.75f)
     {
-        spriteItem.sprite = IconLoader.GetResourceTypeIcon(_itemType);
+        spriteItem.sprite = IconLoader.GetResourceTypeIcon(_resType);
         txtCount.text = string.Format("-{0}", _count);
         actionType = _actionType;
 
@@ -78,7 +78,7 @@ public class SubObjItem : MonoBehaviour
 
     public void MoveUp()
     {
-        float fspeed = 1.0f;
+        float fDuration = 1.0f;
         // tranChild stays hidden and at the origin until the delay ends, so only the sprite
         // animation shows at first.
         tranChild.gameObject.SetActive(false);
@@ -88,7 +88,7 @@ public class SubObjItem : MonoBehaviour
             tranChild.gameObject.SetActive(true);
 
             // Rises one unit over one second with ease-out, then deletes the whole object.
-            LeanTween.value(tranChild.gameObject, MoveCanvasRenderer, 0.0f, 1.0f, fspeed).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => {
+            LeanTween.value(tranChild.gameObject, MoveCanvasRenderer, 0.0f, 1.0f, fDuration).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => {
                 Delete();
             });
         });
@@ -98,7 +98,7 @@ public class SubObjItem : MonoBehaviour
 
     public void MoveDown()
     {
-        float fspeed = 1.0f;
+        float fDuration = 1.0f;
         tranChild.gameObject.SetActive(false);
         tranChild.localPosition = Vector3.zero;
 
@@ -109,7 +109,7 @@ public class SubObjItem : MonoBehaviour
         LeanTween.delayedCall(delay, () => {
             tranChild.gameObject.SetActive(true);
 
-            LeanTween.value(tranChild.gameObject, MoveCanvasRenderer, 0.0f, -1.0f, fspeed).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => {
+            LeanTween.value(tranChild.gameObject, MoveCanvasRenderer, 0.0f, -1.0f, fDuration).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => {
                 Delete();
             });
         });
