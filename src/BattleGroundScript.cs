@@ -273,7 +273,7 @@ public class BattleGroundScript : MonoBehaviour {
 			}
 			else {
 				// -999 marks a tile that has no building.
-				newUFB.setBuildingID(-999);
+				newUFB.setBuildingID((int)GameData_Default.DefineValue.NoBuilding);
 			}
 
 			// Each tile gets its own sort base in steps of 10 from 1000, so later tiles draw on

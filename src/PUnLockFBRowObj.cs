@@ -28,7 +28,7 @@ public class PUnLockFBRowObj : MonoBehaviour
         int iStart1 = (int)GameData_Default.UnLockFloorDataEnum.UnLockResourceType01ID;
         // Last enum slot read is 9; with ID/count pairs from UnLockResourceType01ID, the final
         // pair is 8 and 9 when the start is even.
-        int iEnd1 = 9;
+        int iEnd1 = (int)GameData_Default.UnLockFloorDataEnum.UnLockResourceCount05;
 
         for (int i = iStart1; i <= iEnd1; i += 2)
         {
