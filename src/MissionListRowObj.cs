@@ -71,7 +71,7 @@ public class MissionListRowObj : MonoBehaviour
 
 		// The function ID bands are checked from highest down, so each branch only sees IDs below
 		// the previous threshold; reordering them would let a lower band swallow higher IDs.
-		if(_functionID >= 14000)
+		if(_functionID >= (int)MissionListController.MissionActionType.FinishBuildingWork)
 		{
 			string _missionMsg1 = StaticHelper.GetResTypeName(44000);
 			int _buildTypeID = StaticHelper.GetBuildingIDWithMissionActionID(_resType, MissionListController.MissionActionType.FinishBuildingWork, true);
@@ -81,7 +81,7 @@ public class MissionListRowObj : MonoBehaviour
 			_finish = selfCount >= reqCount; 
 		}
 
-		else if(_functionID >= 10000)
+		else if(_functionID >= (int)MissionListController.MissionActionType.StartBuildingWork)
 		{
 			string _missionMsg1 = StaticHelper.GetResTypeName(40000);
 
@@ -98,7 +98,7 @@ public class MissionListRowObj : MonoBehaviour
 		}
 
 
-		else if(_functionID >= 6000)
+		else if(_functionID >= (int)MissionListController.MissionActionType.UpgradeBuilding)
 		{
 			_name = StaticHelper.GetResTypeName(36000);
 			int _buildTypeID = StaticHelper.GetBuildingIDWithMissionActionID(_resType, MissionListController.MissionActionType.UpgradeBuilding, true);
@@ -124,7 +124,7 @@ public class MissionListRowObj : MonoBehaviour
 		}
 
 
-		else if(_functionID >= 2000)
+		else if(_functionID >= (int)MissionListController.MissionActionType.CountOfBuilding)
 		{
 			_name = StaticHelper.GetResTypeName(32000);
 			int _buildTypeID = StaticHelper.GetBuildingIDWithMissionActionID(_resType, MissionListController.MissionActionType.CountOfBuilding, true);
@@ -143,7 +143,7 @@ public class MissionListRowObj : MonoBehaviour
 			_finish = selfCount >= reqCount; 
 		}
 
-		else if(_functionID >= 1000)
+		else if(_functionID >= (int)MissionListController.MissionActionType.UnLockLayer)
 		{
 			_name = StaticHelper.GetResTypeName(31000);
 			_name = string.Format(_name, reqCount);
@@ -160,7 +160,7 @@ public class MissionListRowObj : MonoBehaviour
 
 			string _missionName = string.Empty;
 			// Function IDs 1 and 2 show the resource name with no mission prefix.
-			if(_functionID == 2 || _functionID == 1)
+			if(_functionID == (int)MissionListController.MissionActionType.ActionCleanTree || _functionID == (int)MissionListController.MissionActionType.ActionCleanStone)
 			{
 				_missionName = string.Empty;
 			}
@@ -207,7 +207,7 @@ public class MissionListRowObj : MonoBehaviour
 			{
 				// Action missions in the building-count band (2000 up to 6000) get no search
 				// button even while unfinished.
-				if(_functionID < 6000 && _functionID >= 2000)
+				if(_functionID < (int)MissionListController.MissionActionType.UpgradeBuilding && _functionID >= (int)MissionListController.MissionActionType.CountOfBuilding)
 				{
 					btnSearch.gameObject.SetActive(false);
 				}
