@@ -144,9 +144,9 @@ public class GameController : MonoBehaviour
             }
             if (PlayTutorial)
             {
-                bool iStartTutorial = tutorialController.StartTutorial(true);
+                bool tutorialStarted = tutorialController.StartTutorial(true);
                 // The first gift box is offered only on a fresh start when no tutorial began.
-                if (!iStartTutorial && !_reInit)
+                if (!tutorialStarted && !_reInit)
                 {
                     mainGame2DUI.GetGiftPackageBox().CallShowFirstGiftPackageBox();
                 }
