@@ -25,7 +25,7 @@ public class BattleManScript : MonoBehaviour {
 		if (charId < 0) {
 			charId = Random.Range (0, TheMan.Length);
 		}
-		CharChar(false);
+		ChangeChar(false);
 	}
 
 	public void PickEnemy(int id) {
@@ -33,7 +33,7 @@ public class BattleManScript : MonoBehaviour {
 		if (charId < 0) {
 			charId = Random.Range (0, TheEnemy.Length);
 		}
-		CharChar (true);
+		ChangeChar (true);
 	}
 
 	public void Setup_Army() {
@@ -57,7 +57,7 @@ public class BattleManScript : MonoBehaviour {
 		SetStand ();
 	}
 
-	void CharChar(bool isEnemy) {
+	void ChangeChar(bool isEnemy) {
 		// The old model is replaced, and its component links are cleared before new ones are
 		// taken.
 		if (theMen != null) {
