@@ -87,7 +87,7 @@ public class DeleteBuildingBox : MonoBehaviour {
 		sellType = (ResourceType)GameData_Building.GetBuildingValue (_buildingType, GameData_Building.BuildingDataEnum.SellOutReqType1);
 		// The sell value depends on the building's saved level, so a higher level changes the
 		// payout.
-		sellVal = (ObscuredInt)GameData_Building.GetSellValueByLevel (_buildingType, _userFB.getLevel ());
+		sellVal = GameData_Building.GetSellValueByLevel (_buildingType, _userFB.getLevel ());
 
 		//textTitle
 		string _buildingName = GameText.getInstance().GetBuilding((int)_buildingType);
@@ -137,7 +137,7 @@ public class DeleteBuildingBox : MonoBehaviour {
 		Building.BuildingType _buildingType = _floorBox.GetBuilding ().GetBuildingType ();
 
 		sellType = (ResourceType)GameData_Building.GetBuildingValue (_buildingType, GameData_Building.BuildingDataEnum.SellOutReqType1);
-		sellVal = (ObscuredInt)GameData_Building.GetSellValueByLevel (_buildingType, _userFB.getLevel ());
+		sellVal = GameData_Building.GetSellValueByLevel (_buildingType, _userFB.getLevel ());
 		MainGame2DUI.Instance ().PlayResourceTypeEmitter ((int)sellType, sellVal, _floorBox.GetSitPoint(), null, false);
 
 		// Removes the building, then its jobs and workers, then refreshes the view. The profile is

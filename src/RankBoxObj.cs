@@ -62,7 +62,7 @@ public class RankBoxObj : MonoBehaviour
         SetColor((_index % 2 == 0 ? Color.white : new Color(200.0f / 255.0f, 200.0f / 255.0f, 200.0f / 255.0f, 1.0f)));
 
         // Rows stagger by 0.05 s each, capped at 1 s, so from index 20 on all rows start together.
-        PlayAction(Mathf.Min(1.0f, (float)_index * 0.05f));
+        PlayAction(Mathf.Min(1.0f, _index * 0.05f));
     }
 
     [ContextMenu("PlayAnim")]
