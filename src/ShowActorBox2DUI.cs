@@ -90,8 +90,7 @@ public class ShowActorBox2DUI : MonoBehaviour
 				{
 					// The difference is clamped to -1..1 before the int cast so large time gaps
 					// cannot overflow.
-					int time = (int)Mathf.Clamp(a.GetEndWorkTime() - b.GetEndWorkTime(), -1, 1);
-					return time;
+					return (int)Mathf.Clamp(a.GetEndWorkTime() - b.GetEndWorkTime(), -1, 1);
 				}
 				else
 				{
