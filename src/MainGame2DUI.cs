@@ -217,7 +217,7 @@ public class MainGame2DUI : MonoBehaviour
     /// </summary>
     public void UpdateSubInforBox(bool _flag)
     {
-        txtDefence.SetText(((double)StaticHelper.GetUserProfile().defencePower).ToString("0"));
+        txtDefence.SetText(StaticHelper.GetUserProfile().defencePower.ToString("0"));
     }
 
     public void UpdateMissionBar()
@@ -311,7 +311,7 @@ public class MainGame2DUI : MonoBehaviour
             gObj.SetActive(true);
 
             StoreRowObj row = gObj.GetComponent<StoreRowObj>();
-            row.Init(6000 + i, (long)StaticHelper.GetResourceTypeCount(6000 + i), true);
+            row.Init((int)ResourceType.Item + i, (long)StaticHelper.GetResourceTypeCount((int)ResourceType.Item + i), true);
             storeRows.Add(row);
         }
     }
