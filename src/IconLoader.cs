@@ -45,15 +45,15 @@ public static class IconLoader
     /// </summary>
     public static Sprite GetResourceTypeIcon(int _resType)
     {
-        if (_resType >= 30000)
+        if (_resType >= (int)ResourceType.Action)
         {
             return Load("Action/" + StaticHelper.GetResourceType_ActionID(_resType).ToString());
         }
-        if (_resType >= 6000)
+        if (_resType >= (int)ResourceType.Item)
         {
             return GetItemIcon((Item.ItemType)StaticHelper.GetResourceType_ItemID(_resType));
         }
-        if (_resType >= 2000)
+        if (_resType >= (int)ResourceType.Building)
         {
             return GetBuildingIcon((Building.BuildingType)StaticHelper.GetResourceType_BuildingID(_resType));
         }
