@@ -44,7 +44,7 @@ public class CameraMove : MonoBehaviour
     }
     //---------------------------
     /// <summary>
-    /// Moves the camera to p in x and y; the camera keeps its own depth.
+    /// Moves the camera to _pos in x and y; the camera keeps its own depth.
     /// </summary>
     public void SetCameraPosition(Vector3 _pos)
     {
