@@ -28,10 +28,10 @@ public class TechnologyBuildingRowObj : MonoBehaviour
 	{
 		Building.BuildingType _type = (Building.BuildingType)_buildingID;
 
-		imgBuilding.sprite = IconLoader.GetBuildingIcon((Building.BuildingType)_buildingID);
+		imgBuilding.sprite = IconLoader.GetBuildingIcon(_type);
 		imgBuilding.SetNativeSize();
 
-		bool _buildingActive = false;
+		bool _lackResource = false;
 
 		int _rType = GameData_Building.GetBuildingValue(_type, GameData_Building.BuildingDataEnum.BuildResType);
 		int _rCount = GameData_Building.GetBuildingValue(_type, GameData_Building.BuildingDataEnum.BuildResCount);
@@ -57,9 +57,9 @@ public class TechnologyBuildingRowObj : MonoBehaviour
 				imgLockResType.gameObject.SetActive(true);
 				// If the owned amount does not exceed the required one, the resource icon and
 				// amount are shown; otherwise the lock remains with no cost shown.
-				_buildingActive = !StaticHelper.IsRescoureTypeCountMoreThat(_rType, _rCount);
+				_lackResource = !StaticHelper.IsRescoureTypeCountMoreThat(_rType, _rCount);
 			
-				if(_buildingActive)
+				if(_lackResource)
 				{
 					tranLock.gameObject.SetActive(true);
 					imgLockResType.sprite = IconLoader.GetResourceTypeIcon(_rType);
