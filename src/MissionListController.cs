@@ -60,17 +60,17 @@ public class MissionListController : MonoBehaviour {
     /// </summary>
     public void LogAction_WithAction(int _actionID, long _count = 0, int _subValue1 = -1, int _subValue2 = -1) {
 
-        LogAction(30000 + _actionID, _count, _subValue1, _subValue2);
+        LogAction((int)ResourceType.Action + _actionID, _count, _subValue1, _subValue2);
     }
 
     public void LogAction_WithItem(int _itemID, long _count = 0, int _subValue1 = -1, int _subValue2 = -1)
     {
-        LogAction(6000 + _itemID, _count, _subValue1, _subValue2);
+        LogAction((int)ResourceType.Item + _itemID, _count, _subValue1, _subValue2);
     }
 
     public void LogAction_WithBuilding(int _buildingID, long _count = 0, int _subValue1 = -1, int _subValue2 = -1)
     {
-        LogAction(2000 + _buildingID, _count, _subValue1, _subValue2);
+        LogAction((int)ResourceType.Building + _buildingID, _count, _subValue1, _subValue2);
     }
     
 
@@ -172,7 +172,7 @@ public class MissionListController : MonoBehaviour {
         switch ((ResourceType)StaticHelper.GetResourceType(_reqType)) {
             case ResourceType.Action:
                 {
-                    int missionActionBase = 30000;
+                    int missionActionBase = (int)ResourceType.Action;
 
                     // Branches run from the highest base to the lowest, so each range runs from
                     // its own base up to the next higher one. For example, 36005 is past 30000 +

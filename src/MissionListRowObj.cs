@@ -164,11 +164,11 @@ public class MissionListRowObj : MonoBehaviour
 			{
 				_missionName = string.Empty;
 			}
-			else if(_resType >= 6000) // item
+			else if(_resType >= (int)ResourceType.Item) // item
 			{
 				_missionName = GameText.getInstance().GetOther(21);
 			}
-			else if(_resType >= 2000) // add Building
+			else if(_resType >= (int)ResourceType.Building) // add Building
 			{
 				_missionName = GameText.getInstance().GetOther(20);
 			}

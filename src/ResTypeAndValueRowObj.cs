@@ -225,9 +225,9 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 	public void Init(int _resType, long _count, long _userCount = -1)
 	{
 		
-		if(_resType >= 6000)
+		if(_resType >= (int)ResourceType.Item)
 		{
-			_resType -= 6000;
+			_resType -= (int)ResourceType.Item;
 
 			// Only a user count above -1 switches the item row to the "have/need" display.
 			if(_userCount > -1)
@@ -241,9 +241,9 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 			}
 		}
 
-		else if(_resType >= 2000)
+		else if(_resType >= (int)ResourceType.Building)
 		{
-			_resType -= 2000;
+			_resType -= (int)ResourceType.Building;
 			InitBuildingCount(_resType, _count);
 		}
 		
@@ -392,7 +392,7 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 	public void InitItemCount(int _itemID, ObscuredLong _count)
 	{
 		// Stores the encoded type back so GetResType returns the same value Init accepted.
-		resType = 6000 + _itemID;		
+		resType = (int)ResourceType.Item + _itemID;		
 		
 		imgIcon.sprite = IconLoader.GetItemIcon((Item.ItemType)_itemID);
 
@@ -410,7 +410,7 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 
 	public void InitItemCount(int _itemID, ObscuredLong _count, ObscuredLong _userCount)
 	{
-		resType = 6000 + _itemID;		
+		resType = (int)ResourceType.Item + _itemID;		
 		
 		imgIcon.sprite = IconLoader.GetItemIcon((Item.ItemType)_itemID);
 
@@ -437,7 +437,7 @@ public class ResTypeAndValueRowObj : MonoBehaviour
 	
 	public void InitBuildingCount(int _buildingID, ObscuredLong _count)
 	{
-		resType = 2000 + _buildingID;
+		resType = (int)ResourceType.Building + _buildingID;
 		
 		imgIcon.sprite = IconLoader.GetBuildingIcon((Building.BuildingType)_buildingID);
 

@@ -300,7 +300,7 @@ public class StoreBar2DUI : MonoBehaviour {
             
             // Resource types for items are 6000 plus the item enum index, for example item 3 gives
             // 6003.
-            int qResType = 6000 + i;
+            int qResType = (int)ResourceType.Item + i;
             long value = (long)StaticHelper.GetResourceTypeCount(qResType);
             CreateRowObj(qResType, value);
         }

@@ -55,7 +55,7 @@ public class TechnologyBuildingRowObj : MonoBehaviour
 			{
 
 				imgLockResType.gameObject.SetActive(true);
-				// If the owned amount does not exceed the required one, the resource icon and
+				// If the owned amount is below the required one, the resource icon and
 				// amount are shown; otherwise the lock remains with no cost shown.
 				_lackResource = !StaticHelper.IsRescoureTypeCountMoreThat(_rType, _rCount);
 			
