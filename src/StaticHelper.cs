@@ -11,9 +11,9 @@ using DataLoader;
 /// </summary>
 public static class StaticHelper
 {
-    const int BUILDING_BASE = 2000;
-    const int ITEM_BASE = 6000;
-    const int ACTION_BASE = 30000;
+    const int BUILDING_BASE = (int)ResourceType.Building;
+    const int ITEM_BASE = (int)ResourceType.Item;
+    const int ACTION_BASE = (int)ResourceType.Action;
 
     static UserProfile userProfile = null;
     static string userProfileFolder = null;
